@@ -1,0 +1,14 @@
+using UnityEngine;
+
+/// <summary>
+/// Both handlers are empty, so this component has no effect.
+/// </summary>
+public class XmlLocalization : MonoBehaviour
+{
+    void Start()
+    {
+    }
+    void Update()
+    {
+    }
+}
