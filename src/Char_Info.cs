@@ -104,11 +104,11 @@ public class Char_Info : MonoBehaviour {
 	
 	public void EquipCostumes(int head, int body, int acce)
 	{
-		// Any index of 100 or more is folded to one slot, 100 minus ItemCount_Normal; for example,
-		// with ItemCount_Normal at 12 this gives 88.
-		head = head >= 100 ? 100 - GameData.ItemCount_Normal : head;
-		body = body >= 100 ? 100 - GameData.ItemCount_Normal : body;
-		acce = acce >= 100 ? 100 - GameData.ItemCount_Normal : acce;
+		// A rare id of 100 or more is folded to its row after the normal sets, as ShopManager does;
+		// for example, with ItemCount_Normal at 13, id 101 gives row 14.
+		head = head >= 100 ? head - (100 - GameData.ItemCount_Normal) : head;
+		body = body >= 100 ? body - (100 - GameData.ItemCount_Normal) : body;
+		acce = acce >= 100 ? acce - (100 - GameData.ItemCount_Normal) : acce;
 
 		// -1 means the slot is empty and is left as it was.
 		if(body != -1)

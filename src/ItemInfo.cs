@@ -129,7 +129,7 @@ public class ItemInfo : MonoBehaviour {
 		
 		var tmpItemState = GameData.GetItemState(setNum, itemType);
 		
-		if(tmpItemState == ItemStatus.Locked)
+		if(tmpItemState == ItemStatus.NotBuy)
 		{
 			if(isRare)
 			{

@@ -3,7 +3,7 @@ using System.Collections;
 using System;
 using System.Collections.Generic;
 
-using GooglePlay;
+using static GooglePlay;
 
 /// <summary>
 /// Drives the shop slot machine: builds the eight-entry prize pool, decides each spin's outcome

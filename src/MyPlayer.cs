@@ -1,8 +1,8 @@
 using UnityEngine;
 using System;
 using System.Collections;
-using GamePlay;
-using GooglePlay;
+using static GamePlay;
+using static GooglePlay;
 
 public class MyPlayer : MonoBehaviour
 {

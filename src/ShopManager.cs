@@ -206,7 +206,7 @@ public class ShopManager : MonoBehaviour
 		selItemType = (item.itemType == ItemType.Accessory) ? 2 : (int)item.itemType - 1;
 
 		ItemState state = UserData.GetItemState(selItemSet, selItemType, isRare);
-		if (state.status == ItemStatus.Locked)
+		if (state.status == ItemStatus.NotBuy)
 		{
 			SetBuyButton(!isRare);
 			EquipItem(item, isRare, false);
@@ -306,21 +306,21 @@ public class ShopManager : MonoBehaviour
 			case ItemType.Head:
 				ItemStatus tmp = UserData.GetItemState(((selHead >= 100) ? selHead - 100 : selHead), (type == ItemType.Accessory) ? 2 : ((int)type-1), (selHead >= 100)).status;
 				equipedItem[0].spriteName = "head";
-				UserData.SetItemState(selHead, type, (tmp == ItemStatus.Locked) ? ItemStatus.Locked : ItemStatus.Buy, (selHead >= 100));
+				UserData.SetItemState(selHead, type, (tmp == ItemStatus.NotBuy) ? ItemStatus.NotBuy : ItemStatus.Buy, (selHead >= 100));
 				equipHead = -1;
 				selHead = (originHead != -1) ? originHead : -1;
 				break;
 			case ItemType.Body:
 				tmp = UserData.GetItemState(((selBody >= 100) ? selBody - 100 : selBody), (type == ItemType.Accessory) ? 2 : ((int)type-1), (selBody >= 100)).status;
 				equipedItem[1].spriteName = "body";
-				UserData.SetItemState(selBody, type, (tmp == ItemStatus.Locked) ? ItemStatus.Locked : ItemStatus.Buy, (selBody >= 100));
+				UserData.SetItemState(selBody, type, (tmp == ItemStatus.NotBuy) ? ItemStatus.NotBuy : ItemStatus.Buy, (selBody >= 100));
 				equipBody = -1;
 				selBody = (originBody != -1) ? originBody : -1;
 				break;
 			case ItemType.Accessory:
 				tmp = UserData.GetItemState(((selAcce >= 100) ? selAcce - 100 : selAcce), (type == ItemType.Accessory) ? 2 : ((int)type-1), (selAcce >= 100)).status;
 				equipedItem[2].spriteName = "acc";
-				UserData.SetItemState(selAcce, type, (tmp == ItemStatus.Locked) ? ItemStatus.Locked : ItemStatus.Buy, (selAcce >= 100));
+				UserData.SetItemState(selAcce, type, (tmp == ItemStatus.NotBuy) ? ItemStatus.NotBuy : ItemStatus.Buy, (selAcce >= 100));
 				equipAcce = -1;
 				selAcce = (originAcce != -1) ? originAcce : -1;
 				break;

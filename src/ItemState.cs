@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class ItemState
+{
+	public ItemStatus status;
+	public int price;
+}
