@@ -681,7 +681,7 @@ public class GamePlayManager : MonoBehaviour
 	{
 		// Loading 완료 되었는지 검사
 		// 완료되지 않았으면 대기.
-		while(GamePlay.SceneManager.IsLoadDone == true)
+		while(GamePlay.SceneManager.IsLoadDone == false)
 		{
 			yield return 0;
 		}

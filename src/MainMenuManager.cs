@@ -147,6 +147,8 @@ public class MainMenuManager : MonoBehaviour {
 				UserData.FreeJackpotCount += 1;
 			}
 			
+			if(showToday == 0) GamePlay.Popup.OpenNoticeQueue();
+			
 			if(UserData.FreeJackpotCount > 0) {
 				StartCoroutine(BlinkJackpot());
 			}

@@ -32,6 +32,11 @@ namespace UnityEngine
 		/// <summary>A fresh world: every object gone, clock at zero, no scenes, prefabs or queued input.</summary>
 		public static void Reset()
 		{
+			foreach (GameObject go in world)
+			{
+				go.destroyed = true;
+				foreach (Component c in go.components) c.destroyed = true;
+			}
 			world.Clear(); behaviours.Clear(); coroutines.Clear(); timers.Clear(); pendingDestroy.Clear();
 			batches.Clear(); scenes.Clear(); prefabs.Clear(); Exceptions.Clear();
 			pendingLevel = null; creatingAsset = 0; frame = 0;
