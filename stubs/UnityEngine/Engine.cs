@@ -113,12 +113,12 @@ namespace UnityEngine
 		{
 			if (pendingLevel == null) return;
 			string level = pendingLevel; pendingLevel = null;
+			Action build;
+			if (!scenes.TryGetValue(level, out build)) { Debug.LogError("Level '" + level + "' couldn't be loaded: it is not in the scene table"); return; }
 			if (!pendingAdditive)
 				foreach (GameObject go in Live())
 					if (go.transform.parent == null && !go.keep) DestroyNow(go);
-			Application.loadedLevelName = level;
-			Action build;
-			if (!scenes.TryGetValue(level, out build)) throw new ArgumentException("no scene named " + level);
+			if (!pendingAdditive) Application.loadedLevelName = level;
 			BeginBatch();
 			try { build(); } finally { EndBatch(); }
 		}
