@@ -17,11 +17,13 @@ public abstract class GameTest : IDisposable
 	protected GameTest()
 	{
 		Environment.SetEnvironmentVariable("PLAYERPREFS_PATH", prefs);
+		Engine.Reset();
 	}
 
 	public void Dispose()
 	{
 		File.Delete(prefs);
+		Host.MarketVersion = "1.0";
 		Assert.Empty(Engine.Exceptions);
 	}
 

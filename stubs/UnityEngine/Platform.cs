@@ -156,7 +156,8 @@ namespace UnityEngine
 		public static double time { get { return Time.time; } }
 	}
 
-	/// <summary>Posts with HttpClient; keeps url and body. Every request of the run is in Posts.</summary>
+	/// <summary>Posts with HttpClient and waits for the answer (3 s at most), so a run is repeatable;
+	/// keeps url and body. Every request of the run is in Posts.</summary>
 	public class WWW
 	{
 		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(3) };
@@ -173,6 +174,7 @@ namespace UnityEngine
 			this.postData = postData;
 			Posts.Add(this);
 			task = Send();
+			task.Wait();
 		}
 
 		async Task Send()
