@@ -51,44 +51,7 @@ public class ItemInfo : MonoBehaviour {
 		if(set == 6)
 			Debug.Log("Init GentleMan");
 		
-		if(type == ItemType.Head)
-		{
-			depth = 6;
-			
-			if(set == 9 || set == 11)
-				twoPiece = true;
-			else if(set == 0)
-				depth = 9;
-		}
-		else if(type == ItemType.Accessory)
-		{
-			depth = 7;
-			
-			if(set == 1 || set == 7)
-			{
-				depth = 10;
-				twoPiece = true;
-				isChild = true;
-			}
-			else if(set == 12)
-			{
-				isChild = true;
-				depth = 11;
-			}
-			else if(set == 0 || set == 3 || set == 8 || set == 11 || set == 100)
-			{
-				depth = 9;
-				isChild = true;
-			}
-			else if(set == 2 || set == 101)
-			{
-				isChild = true;
-			}
-		}
-		else if(type == ItemType.Body)
-		{	
-			depth = 8;
-		}
+		EquipRule(type, set, out depth, out isChild, out twoPiece);
 		
 		if(!isRare)
 		{
@@ -167,6 +130,56 @@ public class ItemInfo : MonoBehaviour {
 			// Passes whether the item is rare, derived from setNum, not the isRare argument.
 			GamePlay.Shop.EquipItem(this, setNum >= 100, true);
 			
+		}
+	}
+	
+	/// <summary>
+	/// Sprite order, hand attachment and second piece of an item by type and set (rare from 100);
+	/// GameData's equip table takes them from here too.
+	/// </summary>
+	public static void EquipRule(ItemType type, int set, out int depth, out bool isChild, out bool twoPiece)
+	{
+		depth = 0;
+		isChild = false;
+		twoPiece = false;
+		
+		if(type == ItemType.Head)
+		{
+			depth = 6;
+			
+			if(set == 9 || set == 11)
+				twoPiece = true;
+			else if(set == 0)
+				depth = 9;
+		}
+		else if(type == ItemType.Accessory)
+		{
+			depth = 7;
+			
+			if(set == 1 || set == 7)
+			{
+				depth = 10;
+				twoPiece = true;
+				isChild = true;
+			}
+			else if(set == 12)
+			{
+				isChild = true;
+				depth = 11;
+			}
+			else if(set == 0 || set == 3 || set == 8 || set == 11 || set == 100)
+			{
+				depth = 9;
+				isChild = true;
+			}
+			else if(set == 2 || set == 101)
+			{
+				isChild = true;
+			}
+		}
+		else if(type == ItemType.Body)
+		{	
+			depth = 8;
 		}
 	}
 	

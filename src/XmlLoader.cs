@@ -4,8 +4,8 @@ using UnityEngine;
 
 /// <summary>
 /// Loads the game's data from Resources: texts per language (Data/Localization) and each item's
-/// position and price (Data/ItemData). Positions and prices are [set][slot], slot 0 body, 1 head,
-/// 2 accessory.
+/// position and price (Data/ItemData), and fills GameData.itemEquipInfo from them. Positions and
+/// prices are [set][slot], slot 0 body, 1 head, 2 accessory.
 /// </summary>
 public class XmlLoader : MonoBehaviour
 {
@@ -85,6 +85,23 @@ public class XmlLoader : MonoBehaviour
 
 			(isRare ? rareItemPosition : itemPosition)[set][slot] = pos;
 			(isRare ? rareItemPrice : itemPrice)[set][slot] = int.Parse(item.GetAttribute("price"));
+		}
+
+		// What ItemInfo.GetClone gives for each item, for dressing the other players of a match.
+		GameData.itemEquipInfo = NewTable<ItemEquipInfo>(GameData.ItemCount_Total);
+		for (int row = 0; row < GameData.ItemCount_Total; row++)
+		{
+			bool isRare = row >= GameData.ItemCount_Normal;
+			int set = isRare ? row - GameData.ItemCount_Normal : row;
+			for (int slot = 0; slot < 3; slot++)
+			{
+				ItemEquipInfo info = new ItemEquipInfo();
+				info.itemType = slot == 2 ? ItemType.Accessory : (ItemType)(slot + 1);
+				info.itemSpriteName = isRare ? StringData.ItemName.Rare_Items[set, slot] : StringData.ItemName.Nor_Item[set, slot];
+				info.itemPos = (isRare ? rareItemPosition : itemPosition)[set][slot];
+				ItemInfo.EquipRule(info.itemType, isRare ? set + 100 : set, out info.depth, out info.isChild, out info.twoPiece);
+				GameData.itemEquipInfo[row][slot] = info;
+			}
 		}
 	}
 

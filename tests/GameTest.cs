@@ -17,6 +17,7 @@ public abstract class GameTest : IDisposable
 	protected GameTest()
 	{
 		Environment.SetEnvironmentVariable("PLAYERPREFS_PATH", prefs);
+		Engine.Reset();
 	}
 
 	public void Dispose()
