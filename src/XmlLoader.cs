@@ -24,6 +24,7 @@ public class XmlLoader : MonoBehaviour
 	{
 		Instance = this;
 		LoadItemData();
+		LoadEquipInfo();
 	}
 
 	void OnDestroy()
@@ -85,6 +86,42 @@ public class XmlLoader : MonoBehaviour
 
 			(isRare ? rareItemPosition : itemPosition)[set][slot] = pos;
 			(isRare ? rareItemPrice : itemPrice)[set][slot] = int.Parse(item.GetAttribute("price"));
+		}
+	}
+
+	/// <summary>
+	/// GameData.itemEquipInfo, with the depths and pieces ItemInfo.InitItemInfo gives the shop's
+	/// items, so other players can be dressed by their costume ids.
+	/// </summary>
+	private void LoadEquipInfo()
+	{
+		GameData.itemEquipInfo = new ItemEquipInfo[GameData.ItemCount_Total][];
+		for (int row = 0; row < GameData.ItemCount_Total; row++)
+		{
+			bool isRare = row >= GameData.ItemCount_Normal;
+			int set = isRare ? row + 100 - GameData.ItemCount_Normal : row;
+			GameData.itemEquipInfo[row] = new ItemEquipInfo[3];
+			for (int slot = 0; slot < 3; slot++)
+			{
+				ItemEquipInfo info = new ItemEquipInfo();
+				info.itemType = (ItemType)(1 << slot);
+				info.itemPos = isRare ? rareItemPosition[set - 100][slot] : itemPosition[set][slot];
+				info.itemSpriteName = isRare ? StringData.ItemName.Rare_Items[set - 100, slot] : StringData.ItemName.Nor_Item[set, slot];
+				if (info.itemType == ItemType.Body)
+					info.depth = 8;
+				else if (info.itemType == ItemType.Head)
+				{
+					info.depth = set == 0 ? 9 : 6;
+					info.twoPiece = set == 9 || set == 11;
+				}
+				else
+				{
+					info.twoPiece = set == 1 || set == 7;
+					info.depth = info.twoPiece ? 10 : set == 12 ? 11 : (set == 0 || set == 3 || set == 8 || set == 11 || set == 100) ? 9 : 7;
+					info.isChild = info.depth > 7 || set == 2 || set == 101;
+				}
+				GameData.itemEquipInfo[row][slot] = info;
+			}
 		}
 	}
 

@@ -17,6 +17,7 @@ public abstract class GameTest : IDisposable
 	protected GameTest()
 	{
 		Environment.SetEnvironmentVariable("PLAYERPREFS_PATH", prefs);
+		PlayerPrefs.DeleteAll();
 	}
 
 	public void Dispose()
