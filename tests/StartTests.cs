@@ -159,10 +159,45 @@ public class StartTests : GameTest
 		Assert.True(GamePlay.GameManager.isGoogleSigned);
 	}
 
+	/// <summary>A room another screen opened; connecting it leaves the listener's screen where it is.</summary>
+	class OpenRoom : GooglePlayGames.BasicApi.Multiplayer.RealTimeMultiplayerListener
+	{
+		public void OnRoomSetupProgress(float percent) { }
+		public void OnRoomConnected(bool success) { }
+		public void OnLeftRoom() { }
+		public void OnPeersConnected(string[] ids) { }
+		public void OnPeersDisconnected(string[] ids) { }
+		public void OnRealTimeMessageReceived(bool reliable, string senderId, byte[] data) { }
+	}
+
 	[Fact]
-	public void BackKeyQuitsFromTheMenuButNotWhileLoading()
+	public void ServiceScreensFromTheShopAndTheJackpot()
 	{
 		StartAtMenu();
+		Click("MainMenuManager.ClickShop");
+		Wait(1f);
+		Click("ShopManager.ClickLeaderBoard");
+		Click("ShopManager.ClickJackpot");
+		Wait(1f);
+		PlayGamesPlatform.Instance.RealTime.CreateQuickGame(3, 3, 0, new OpenRoom());
+		PlayGamesPlatform.Instance.RealTime.Connect();
+		Click("JackpotManager.ClickAchievement");
+		Assert.False(GooglePlay.Google.IsRoomConnected());
+		Assert.Equal(new[] { "Leaderboard", "Achievements" }, PlayGamesPlatform.Instance.screens);
+	}
+
+	[Fact]
+	public void BackKeyIsIgnoredInPlayAndWhileLoadingAndQuitsFromTheMenu()
+	{
+		StartAtMenu();
+		Click("MainMenuManager.ClickSinglePlay");
+		Wait(1f);
+		Host.Key(KeyCode.Escape);
+		Wait(0.1f);
+		Assert.Equal(GameState.SinglePlay, States[0]);
+		Click("WholeGameManager.SetGameState", "MainMenu");
+		Wait(1f);
+
 		GamePlay.SceneManager.LoadScene(StringData.Scene.MainMenu, true);
 		Wait(0.1f);
 		Host.Key(KeyCode.Escape);

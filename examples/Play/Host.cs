@@ -125,7 +125,7 @@ public static class Host
 		sb.AppendLine("Ruby: " + UserData.Ruby + "  free spins: " + UserData.FreeJackpotCount + "  HISCORE: " + PlayerPrefs.GetInt("HISCORE"));
 		sb.AppendLine("labels: " + string.Join(" | ", Active<UILabel>().Where(l => l.text != "").Select(l => l.text)));
 		sb.AppendLine("sprites: " + string.Join(", ", Active<UISprite>().Select(s => s.spriteName)
-			.Concat(Active<tk2dSprite>().Select(s => s.spriteName))));
+			.Concat(Active<tk2dSprite>().Where(s => s.renderer.enabled).Select(s => s.spriteName)).Where(n => !string.IsNullOrEmpty(n))));
 		return sb.ToString();
 	}
 
