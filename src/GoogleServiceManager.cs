@@ -225,6 +225,11 @@ public class GoogleServiceManager : MonoBehaviour, RealTimeMultiplayerListener
 		PlayGamesPlatform.Instance.RealTime.SendMessageToAll(reliable, Pack(type, FloatsToBytes(value1.x, value1.y, value2.x, value2.y)));
 	}
 
+	public void SendMessageToAll(bool reliable, byte type, float[] values)
+	{
+		PlayGamesPlatform.Instance.RealTime.SendMessageToAll(reliable, Pack(type, FloatsToBytes(values)));
+	}
+
 	public void SendMessage(bool reliable, string participantId, byte type)
 	{
 		PlayGamesPlatform.Instance.RealTime.SendMessage(reliable, participantId, Pack(type));
@@ -243,6 +248,11 @@ public class GoogleServiceManager : MonoBehaviour, RealTimeMultiplayerListener
 	public void SendMessage(bool reliable, string participantId, byte type, ObstarcleLevel.ReceiveData value)
 	{
 		SendMessage(reliable, participantId, type, (int)value);
+	}
+
+	public void SendMessage(bool reliable, string participantId, byte type, float[] values)
+	{
+		PlayGamesPlatform.Instance.RealTime.SendMessage(reliable, participantId, Pack(type, FloatsToBytes(values)));
 	}
 
 	public void SendMessage(bool reliable, string participantId, byte type, int[] values)

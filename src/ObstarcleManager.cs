@@ -5,7 +5,8 @@ using UnityEngine;
 /// Places the pumpkin columns of a run, a top and a bottom pumpkin from a pool with the gap of
 /// ObstarcleLevel between them, and gives a point for each column the player passes. Columns stand
 /// one ItemManager star step apart from where the camera's right edge starts, and take their level
-/// index the way ItemManager does, so each star finds its column.
+/// index the way ItemManager does, so each star finds its column. In a match the columns are those of
+/// the level the sender chose.
 /// </summary>
 public class ObstarcleManager : MonoBehaviour
 {
@@ -87,7 +88,15 @@ public class ObstarcleManager : MonoBehaviour
 			m_iLevelIndex = 0;
 		}
 
-		if (m_iLevelIndex > 20 && !m_isLevel2)
+		// A match keeps to the level it got, the same on every phone; the item match ends at the
+		// column of its last point.
+		bool _isMatch = GamePlay.GameManager.CurGameState == GameState.MultiPlay || GamePlay.GameManager.CurGameState == GameState.MultiPlay_Item;
+		if (GamePlay.GameManager.CurGameState == GameState.MultiPlay_Item && m_CreatePos.x >= ItemManager.Instance.fLastObstarcleX)
+		{
+			m_isCreate = false;
+		}
+
+		if (m_iLevelIndex > 20 && !m_isLevel2 && !_isMatch)
 		{
 			m_iLevelIndex = 0;
 			m_isLevel2 = true;

@@ -1,5 +1,6 @@
 // The play scene: the main camera with its edges, the floor and ceiling, the jump area, the
-// managers with their prefabs, the three backgrounds (one is switched on) and the play screen.
+// managers with their prefabs, the three backgrounds (one is switched on) and the play screen, with
+// what a match adds: the item prefabs, the pumpkin light, the minimap and the result rows.
 // One unit of the main camera's view is one unit of the world; the view is 20 wide.
 using System;
 using UnityEngine;
@@ -60,10 +61,17 @@ public static partial class Scenes
 		// The ghost starts left of x = -3.1, where its first tap flies it.
 		game.m_PlayersPos = Array(4, i => Obj("PlayerPos" + (i + 1), null, -6, 1 - i).transform);
 		game.m_pf_Player = Array(4, PlayerPrefab);
-		game.m_Arrows = Array(4, i => Tk("Arrow" + (i + 1), null, "arrow").gameObject);
+		game.m_Arrows = Array(4, i => Tk("Arrow" + (i + 1), null, "arrow", false).gameObject);
 		game.m_ResultObjectCamera = Obj("ResultCamera", null, 0, 100).transform;
 		game.m_pf_FireWork = Particle("FireWork");
 		game.m_FeverEffect_Background = Add<ParticleSystem>("FeverEffect", cam.transform);
+		game.m_pumpkinLight = Tk("PumpkinLight", null, "pumpkin_light");
+		game.m_pf_Bomb = Pickup("Bomb");
+		game.m_pf_MIne = Pickup("Mine");
+		game.m_pf_Fog = Prefab("Fog", go => { go.AddComponent<Item>(); Anim(go, "Fog"); Tk("FogSprite", go.transform, "fog"); });
+		game.m_pf_Paint = Prefab("Paint", go => { go.AddComponent<Item>(); Tk("PaintSprite", go.transform, "paint"); });
+		game.m_pf_Useable_paint = Prefab("UseablePaint", go => Tk("PaintSprite", go.transform, "paint"));
+		game.m_pf_explosionParticle = Particle("Explosion");
 
 		ItemManager items = Add<ItemManager>("ItemManager");
 		items.m_iStarCount = 6;
@@ -75,6 +83,7 @@ public static partial class Scenes
 		Transform itemHud = Obj("ItemHud", ui).transform;
 		items.m_Item_Base = Tk("ItemBase", itemHud, "item_base");
 		items.m_Item_icon = Tk("ItemIcon", itemHud, "item_icon");
+		items.m_Item_icon.gameObject.AddComponent<BoxCollider>();
 
 		// Each pumpkin reaches 4.5 up or down from its edge of the gap.
 		ObstarcleManager obstarcles = Add<ObstarcleManager>("ObstarcleManager");
@@ -104,6 +113,27 @@ public static partial class Scenes
 		screen.m_ResultHiScore = Label("ResultBest", result);
 		screen.m_NewRecord = Sprite("NewRecord", result, "new_record", false).gameObject;
 		foreach (string name in new[] { "RetryButton", "SaveMeButton", "HomeButton" }) Button(name, result);
+
+		screen.m_ReadyLabel = Label("Ready", s, "", false);
+		screen.m_PlayTimeLabel = Label("PlayTime", s);
+		screen.m_Mist = Sprite("Mist", s, "mist", false).gameObject;
+		screen.m_MultiResultWindow = Obj("MultiResultWindow", s, false);
+		Transform multi = screen.m_MultiResultWindow.transform;
+		screen.m_RoundLabel = Label("Round", multi);
+		screen.m_RewardMark = Sprite("Reward", multi, "reward", false).gameObject;
+		Transform[] rows = Array(4, i => Obj("Row" + (i + 1), multi).transform);
+		screen.m_RowRank = Array(4, i => Label("RowRank", rows[i]));
+		screen.m_RowScore = Array(4, i => Label("RowScore", rows[i]));
+		screen.m_RowWin = Array(4, i => Sprite("Win", rows[i], "win", false).gameObject);
+		screen.m_RowSelf = Array(4, i => Sprite("Me", rows[i], "me", false).gameObject);
+		foreach (string name in new[] { "SaveMeButton", "HomeButton" }) Button(name, multi);
+
+		// The minimap is part of the item HUD, shown in the item match only.
+		screen.m_MiniMap = Sprite("MiniMap", itemHud, "minimap");
+		screen.m_MiniMap.width = 400;
+		screen.m_MiniMapChars = Array(4, i => Sprite("MiniMapChar" + (i + 1), screen.m_MiniMap.transform, "minimap_" + "bgpy"[i], false).gameObject);
+		screen.m_MiniMapSelf = Sprite("MiniMapMe", screen.m_MiniMap.transform, "minimap_me").gameObject;
+		screen.m_Pennent = Tk("Pennant", null, "pennant_1", false);
 	}
 
 	/// <summary>A ghost of one colour (0 blue, 1 white, 2 pink, 3 yellow) with what MyPlayer and Char_Info look up.</summary>
