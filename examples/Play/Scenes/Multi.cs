@@ -34,7 +34,7 @@ public static partial class Scenes
 		Transform root = Obj("UI Root").transform;
 		RoomInfoManager room = Add<RoomInfoManager>("RoomInfoManager");
 		room.Players = Array(4, i => PlayerSlot(i, root));
-		room.PlayerChars = Array(4, i => Character(i));
+		room.PlayerChars = Array(4, Ghost);
 		room.indicators = Array(3, i => Sprite("Indicator" + (i + 2), root, "indicator").gameObject);
 		SoundToggle(root);
 		Button("BackButton", root);
@@ -51,27 +51,13 @@ public static partial class Scenes
 		return info;
 	}
 
-	/// <summary>Ghost i (1 to 4 in sprite names) with its costume slots and four tails; the others are clear until they join.</summary>
-	static Char_Info Character(int i)
+	/// <summary>Ghost i of the room; the others are clear until they join.</summary>
+	static Char_Info Ghost(int i)
 	{
-		Char_Info c = Add<Char_Info>("Char" + (i + 1));
-		string n = (i + 1).ToString();
-		c.o_body = Tk("Ghost", c.transform, n);
-		c.o_hand1 = Tk("Hand1", c.o_body.transform, n + "a2");
-		c.o_hand2 = Tk("Hand2", c.o_body.transform, n + "a");
-		c.body = Tk("Body", c.o_body.transform);
-		c.head = Tk("Head", c.o_body.transform);
-		Tk("Head2", c.head.transform, null, false);
-		c.acce = Tk("Acce", c.o_body.transform);
-		c.acce2 = Tk("Acce2", c.acce.transform, null, false);
-		foreach (tk2dSprite costume in new[] { c.body, c.head, c.acce, c.acce2 }) costume.renderer.enabled = false;
+		GameObject go = Obj("Char" + (i + 1));
+		Char_Info c = Character(go, go.transform, i + 1, i);
 		if (i > 0)
 			foreach (tk2dSprite sprite in c.GetComponentsInChildren<tk2dSprite>(true)) sprite.color = new Color(1, 1, 1, 0);
-		ParticleSystem[] tails = Array(4, t => Add<ParticleSystem>("Tail" + (t + 1), c.transform, t == i));
-		c.tail_blue = tails[0];
-		c.tail_yellow = tails[1];
-		c.tail_pink = tails[2];
-		c.tail_white = tails[3];
 		return c;
 	}
 }

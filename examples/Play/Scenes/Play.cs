@@ -148,24 +148,10 @@ public static partial class Scenes
 			body.gravityScale = GamePlayData.BasicGravity;
 			body.isKinematic = true;
 			go.AddComponent<BoxCollider2D>().size = new Vector2(0.8f, 0.8f);
-			Char_Info info = go.AddComponent<Char_Info>();
-
 			GameObject character = Obj("character", go.transform);
 			Anim(character, "Jump", 0.5f);
-			info.o_body = Tk("o_body", character.transform, c + "_body");
-			info.o_hand1 = Tk("o_hand1", info.o_body.transform, c + "_hand1");
-			info.o_hand2 = Tk("o_hand2", info.o_body.transform, c + "_hand2");
-			info.body = Tk("body", info.o_body.transform, "");
-			info.head = Tk("head", info.o_body.transform, "");
-			Tk("head_02", info.head.transform, "", false);
-			info.acce = Tk("acce", info.o_body.transform, "");
-			info.acce2 = Tk("acce2", info.acce.transform, "");
-			foreach (tk2dSprite item in new[] { info.body, info.head, info.acce, info.acce2 }) item.renderer.enabled = false;
-
-			info.tail_blue = Add<ParticleSystem>("tail_blue", go.transform, color == 0);
-			info.tail_white = Add<ParticleSystem>("tail_white", go.transform, color == 1);
-			info.tail_pink = Add<ParticleSystem>("tail_pink", go.transform, color == 2);
-			info.tail_yellow = Add<ParticleSystem>("tail_yellow", go.transform, color == 3);
+			// Play colours run blue, white, pink, yellow.
+			Character(go, character.transform, color + 1, new[] { 0, 3, 2, 1 }[color]);
 
 			Tk("Arrow", go.transform, "arrow");
 			Add<ParticleSystem>("fever_tail", go.transform);

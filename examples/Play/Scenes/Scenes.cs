@@ -21,6 +21,32 @@ public static partial class Scenes
 		}
 	}
 
+	/// <summary>
+	/// A ghost that Char_Info dresses, on go with its parts under parts: body and hands by ghost
+	/// number (1 to 4, the names ChangeCharacter sets), costume sprites hidden until worn, the head's
+	/// second piece, and the four tails with tail (0 blue, 1 yellow, 2 pink, 3 white) on.
+	/// </summary>
+	static Char_Info Character(GameObject go, Transform parts, int ghost, int tail)
+	{
+		Char_Info c = go.AddComponent<Char_Info>();
+		c.o_body = Build.Tk("o_body", parts, ghost.ToString());
+		Transform body = c.o_body.transform;
+		c.o_hand1 = Build.Tk("o_hand1", body, ghost + "a2");
+		c.o_hand2 = Build.Tk("o_hand2", body, ghost + "a");
+		c.body = Build.Tk("body", body, "");
+		c.head = Build.Tk("head", body, "");
+		Build.Tk("head_02", c.head.transform, "", false);
+		c.acce = Build.Tk("acce", body, "");
+		c.acce2 = Build.Tk("acce2", c.acce.transform, "", false);
+		foreach (tk2dSprite costume in new[] { c.body, c.head, c.acce, c.acce2 }) costume.renderer.enabled = false;
+		ParticleSystem[] tails = Build.Array(4, t => Build.Add<ParticleSystem>(new[] { "tail_blue", "tail_yellow", "tail_pink", "tail_white" }[t], go.transform, t == tail));
+		c.tail_blue = tails[0];
+		c.tail_yellow = tails[1];
+		c.tail_pink = tails[2];
+		c.tail_white = tails[3];
+		return c;
+	}
+
 	/// <summary>The one UIToggle of a screen: its sound switch.</summary>
 	static UIToggle SoundToggle(Transform parent)
 	{

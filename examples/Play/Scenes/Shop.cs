@@ -18,7 +18,8 @@ public static partial class Scenes
 		shop.itemPrice = Label("PriceLabel", root);
 		shop.equipedItem = new[] { Sprite("EquipHead", root, "head"), Sprite("EquipBody", root, "body"), Sprite("EquipAcc", root, "acc") };
 		shop.charBack = Sprite("CharBack", root, "ShopBoard_1");
-		shop.character = CharPreview(shop.charBack.transform);
+		GameObject preview = Obj("Character", shop.charBack.transform);
+		shop.character = Character(preview, preview.transform, 1, 0);
 		shop.charList = Array(3, i => Sprite("CharList" + (i + 1), root, "sc" + (i + 2)));
 		foreach (UISprite sprite in shop.charList) sprite.gameObject.AddComponent<BoxCollider>();
 
@@ -48,27 +49,6 @@ public static partial class Scenes
 			info.rareItemMark = Sprite("RareMark", go.transform, "rare_mark", false).gameObject;
 			info.newMark = Sprite("NewMark", go.transform, "new", false).gameObject;
 		}, false);
-	}
-
-	/// <summary>The dressed character: body, hands and costume sprites, the head's second piece, four tails.</summary>
-	static Char_Info CharPreview(Transform parent)
-	{
-		Char_Info c = Add<Char_Info>("Character", parent);
-		c.o_body = Tk("o_body", c.transform, "1");
-		Transform body = c.o_body.transform;
-		c.o_hand1 = Tk("o_hand1", body, "1a2");
-		c.o_hand2 = Tk("o_hand2", body, "1a");
-		c.body = Tk("body", body);
-		c.head = Tk("head", body);
-		Tk("head_02", c.head.transform, null, false);
-		c.acce = Tk("acce", body);
-		c.acce2 = Tk("acce2", c.acce.transform, null, false);
-		foreach (tk2dSprite costume in new[] { c.body, c.head, c.acce }) costume.renderer.enabled = false;
-		c.tail_blue = Add<ParticleSystem>("tail_blue", c.transform);
-		c.tail_yellow = Add<ParticleSystem>("tail_yellow", c.transform, false);
-		c.tail_pink = Add<ParticleSystem>("tail_pink", c.transform, false);
-		c.tail_white = Add<ParticleSystem>("tail_white", c.transform, false);
-		return c;
 	}
 
 	[Scene(StringData.Scene.InAppShop)]
