@@ -39,6 +39,18 @@ public abstract class GameTest : IDisposable
 		Host.Wait(7f);
 	}
 
+	/// <summary>From the menu: buys the item of that set and column in the shop (it is then worn) and goes back.</summary>
+	protected static void BuyInTheShop(int set, int column)
+	{
+		UserData.Ruby = 100;
+		Click("MainMenuManager.ClickShop");
+		Wait(0.5f);
+		Find<ShopManager>().itemInstances[set, column].SelectItem();
+		Click("ShopManager.ClickBuyButton");
+		Click("ShopManager.ClickBackButton");
+		Wait(0.5f);
+	}
+
 	protected static void Wait(float seconds) { Host.Wait(seconds); }
 	protected static void Click(string target, string argument = null) { Host.Click(target, argument); }
 	protected static T Find<T>() where T : Component { return Engine.FindAll<T>().FirstOrDefault(); }

@@ -80,16 +80,16 @@ public class PlayGamesTests : GameTest
 	[Fact]
 	public void APeerAskingForCostumesGetsBodyHeadAccessoryInTheRoom()
 	{
-		ToModeSelect();
-		GamePlay.GameManager.equipBody = 1;
-		GamePlay.GameManager.equipHead = 9;
-		GamePlay.GameManager.equipAcce = 100;
+		StartAtMenu();
+		BuyInTheShop(9, 1);
+		Click("MainMenuManager.ClickMultyPlay");
+		Wait(0.5f);
 		Click("ModeSelectManager.QuickMatch");
 		Service.Deliver("p_Ann", true, Message(97, 1));
 		Assert.Equal(0, SentTo("p_Ann", 98));
 		Wait(1f);
 		Service.Deliver("p_Ann", true, Message(97, 1));
-		Assert.Equal(Message(98, 1, 9, 100), Service.sent.Single(m => m.to == "p_Ann").data);
+		Assert.Equal(Message(98, -1, 9, -1), Service.sent.Single(m => m.to == "p_Ann").data);
 	}
 
 	[Fact]

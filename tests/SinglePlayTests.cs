@@ -256,16 +256,16 @@ public class SinglePlayTests : GameTest
 	}
 
 	[Fact]
-	public void TheCostumeFromTheShopIsWornInPlay()
+	public void TheCostumeBoughtInTheShopIsWornInPlay()
 	{
 		StartAtMenu();
-		GamePlay.GameManager.itemHead = new ItemEquipInfo { itemType = ItemType.Head, itemSpriteName = "007_witch_hat", depth = 5, twoPiece = true };
+		BuyInTheShop(9, 1);
 		Click("MainMenuManager.ClickSinglePlay");
 		Wait(0.5f);
 		Char_Info info = Find<Char_Info>();
-		Assert.Equal("007_witch_hat", info.head.spriteName);
+		Assert.Equal("009_cat_head", info.head.spriteName);
 		Assert.True(info.head.renderer.enabled);
-		Assert.Equal("007_witch_hat_02", info.head.transform.GetChild(0).GetComponent<tk2dSprite>().spriteName);
-		Assert.Equal(55, info.head.SortingOrder);
+		Assert.Equal("009_cat_head_02", info.head.transform.GetChild(0).GetComponent<tk2dSprite>().spriteName);
+		Assert.Equal(56, info.head.SortingOrder);
 	}
 }
