@@ -8,7 +8,6 @@ public class UIWidget : MonoBehaviour
 	public enum Pivot { TopLeft, Top, TopRight, Left, Center, Right, BottomLeft, Bottom, BottomRight }
 	public Pivot pivot = Pivot.Center;
 	public int width = 100;
-	public int height = 100;
 	public Color color = Color.white;
 	public float alpha { get { return color.a; } set { color.a = value; } }
 	public void MakePixelPerfect() { }

@@ -234,7 +234,7 @@ namespace UnityEngine
 		static GameObject CopyHierarchy(GameObject source, Transform parent, Dictionary<Object, Object> map)
 		{
 			GameObject go = new GameObject(source.name);
-			go.tag = source.tag; go.layer = source.layer; go.activeSelfFlag = source.activeSelfFlag;
+			go.tag = source.tag; go.activeSelfFlag = source.activeSelfFlag;
 			map[source] = go;
 			map[source.transform] = go.transform;
 			go.transform.localPosition = source.transform.localPosition;

@@ -138,18 +138,13 @@ namespace UnityEngine
 	{
 		public bool enabled = true;
 	}
-	public class BoxCollider : Collider
-	{
-		public Vector3 center;
-		public Vector3 size = Vector3.one;
-	}
+	public class BoxCollider : Collider { }
 
 	/// <summary>A box of size around its object's position plus offset.</summary>
 	public class Collider2D : Behaviour
 	{
-		public Vector2 size = Vector2.one;
+		public Vector2 size = new Vector2(1, 1);
 		public Vector2 offset;
-		public bool isTrigger = true;
 		public Bounds bounds { get { return new Bounds(transform.position + (Vector3)offset, new Vector3(size.x, size.y, 0)); } }
 		public Rigidbody2D attachedRigidbody
 		{

@@ -20,7 +20,7 @@ namespace UnityEngine
 		public static int frameCount { get { return Engine.frame; } }
 	}
 
-	public enum KeyCode { None, Return, Escape, Space, Slash }
+	public enum KeyCode { None, Escape, Space, Slash }
 
 	/// <summary>Keys the host queues are down for the next frame only.</summary>
 	public static class Input
@@ -34,7 +34,7 @@ namespace UnityEngine
 		internal static void Reset() { queued.Clear(); down.Clear(); }
 	}
 
-	public enum SystemLanguage { Chinese, English, French, German, Japanese, Korean, Spanish, Thai, Unknown }
+	public enum SystemLanguage { Chinese, English, Japanese, Korean, Thai }
 	public enum LogType { Error, Assert, Warning, Log, Exception }
 
 	public static class Application
@@ -63,7 +63,6 @@ namespace UnityEngine
 	{
 		static bool inCallback;
 		public static void Log(object message) { Write(message, LogType.Log, ""); }
-		public static void LogWarning(object message) { Write(message, LogType.Warning, ""); }
 		public static void LogError(object message) { Write(message, LogType.Error, ""); }
 		public static void LogException(Exception e) { Write(e.GetType().Name + ": " + e.Message, LogType.Exception, e.StackTrace ?? ""); }
 
@@ -141,14 +140,11 @@ namespace UnityEngine
 	public static class SleepTimeout
 	{
 		public const int NeverSleep = -1;
-		public const int SystemSetting = -2;
 	}
 
 	public static class Screen
 	{
-		public static int sleepTimeout = SleepTimeout.SystemSetting;
-		public static int width = 1280;
-		public static int height = 720;
+		public static int sleepTimeout;
 	}
 
 	public static class Network
