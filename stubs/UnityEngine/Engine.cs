@@ -95,12 +95,6 @@ namespace UnityEngine
 			Input.EndFrame();
 		}
 
-		public static void Run(float seconds)
-		{
-			int frames = (int)Math.Round(seconds / Time.deltaTime);
-			for (int i = 0; i < frames && !Application.quitRequested; i++) Step();
-		}
-
 		/// <summary>The app going to (true) or coming back from (false) the background.</summary>
 		public static void ApplicationPause(bool paused)
 		{
