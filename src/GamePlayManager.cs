@@ -692,10 +692,6 @@ public class GamePlayManager : MonoBehaviour
 
 	public void SingleGameReStart()
 	{
-		// Calling the iterator method without StartCoroutine runs none of its body, so no
-		// achievement is reported on restart.
-		CheckPlayCntAchivement();
-
 		GamePlay.Sound.PlaySound(SoundManager.SoundList.BGM_Game, false);
 
 		StopCoroutine("FireWork");
@@ -714,6 +710,7 @@ public class GamePlayManager : MonoBehaviour
 		// paint effects. Those were started just before and would otherwise keep changing the
 		// player.
 		StopAllCoroutines();
+		StartCoroutine("CheckPlayCntAchivement");
 		m_Player_script.BeforeOneSecond_BlackMagicStop();
 		m_Player_script.BlackMagicStop();
 		m_Player_script.StopAllCoroutines();

@@ -165,6 +165,11 @@ public class GamePlayUI : MonoBehaviour
 		GamePlayManager.Instance.SingleGameReStart();
 	}
 
+	public void ButtonClick_Home()
+	{
+		GamePlay.GameManager.SetGameState(GameState.MainMenu);
+	}
+
 	/// <summary>
 	/// The count before a saved run goes on: the result window closes, 3, 2, 1 a second each.
 	/// </summary>

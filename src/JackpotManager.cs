@@ -43,8 +43,8 @@ public class JackpotManager : MonoBehaviour
     private string[] rew_normal = { "spin_1", "ruby1", "ruby10", "ruby30", "spin_3" };
 
     /// <summary>
-    /// res_set is -1 for a rew_normal prize; otherwise res_set and res_type index an item table and
-    /// are applied in Roll_Slot_3.
+    /// res_set is -1 for a rew_normal prize; otherwise res_set and res_type index an item table (a
+    /// rare set as 100 or 101) and are applied in Roll_Slot_3.
     /// </summary>
     private int res_set = -1;
     private int res_type = -1;
@@ -283,7 +283,7 @@ public class JackpotManager : MonoBehaviour
             if (GameData.GetItemState(ran_set + 100, (ItemType)(ran_type == 2 ? 4 : ran_type + 1)) == 0)
             {
                 validItems.Add(StringData.ItemName.Rare_Items[ran_set, ran_type]);
-                validItemsIndex.Add(new int[] { ran_set, ran_type });
+                validItemsIndex.Add(new int[] { ran_set + 100, ran_type });
             }
             if (validItems.Count >= 8)
                 break;
@@ -801,9 +801,10 @@ public class JackpotManager : MonoBehaviour
             {
                 UnityEngine.Debug.Log("Res_set : " + this.res_set);
                 UnityEngine.Debug.Log("Res_type : " + this.res_type);
-                this.slot_1_items[6] = StringData.ItemName.Nor_Item[res_set, res_type];
-                this.slot_2_items[6] = StringData.ItemName.Nor_Item[res_set, res_type];
-                this.slot_3_items[6] = StringData.ItemName.Nor_Item[res_set, res_type];
+                string item = this.res_set >= 100 ? StringData.ItemName.Rare_Items[res_set - 100, res_type] : StringData.ItemName.Nor_Item[res_set, res_type];
+                this.slot_1_items[6] = item;
+                this.slot_2_items[6] = item;
+                this.slot_3_items[6] = item;
             }
         }
         else//Jackpot때문에 일치했을 경우에 Reroll

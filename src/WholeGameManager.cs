@@ -109,6 +109,15 @@ public class WholeGameManager : MonoBehaviour {
     {
         IAP.init("YOUR_GOOGLE_PLAY_LICENSE_PUBLIC_KEY");
 
+        // The saved costume is worn from the start, as the shop would set it.
+        for (int row = 0; row < GameData.ItemCount_Total; row++)
+        {
+            int set = row < GameData.ItemCount_Normal ? row : row - GameData.ItemCount_Normal + 100;
+            if (GameData.GetItemState(set, ItemType.Body) == ItemStatus.Equip) { equipBody = set; itemBody = GameData.itemEquipInfo[row][0]; }
+            if (GameData.GetItemState(set, ItemType.Head) == ItemStatus.Equip) { equipHead = set; itemHead = GameData.itemEquipInfo[row][1]; }
+            if (GameData.GetItemState(set, ItemType.Accessory) == ItemStatus.Equip) { equipAcce = set; itemAcce = GameData.itemEquipInfo[row][2]; }
+        }
+
         // The stack is still empty here, so this assignment does not show through the getter,
         // which keeps returning None until a state is pushed.
         CurGameState = GameState.Logo;

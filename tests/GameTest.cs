@@ -24,6 +24,7 @@ public abstract class GameTest : IDisposable
 	{
 		File.Delete(prefs);
 		Host.MarketVersion = "1.0";
+		Host.Language = SystemLanguage.English;
 		Assert.Empty(Engine.Exceptions);
 	}
 

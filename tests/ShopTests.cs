@@ -283,6 +283,21 @@ public class ShopTests : GameTest
 	}
 
 	[Fact]
+	public void TheRareBandPaysTheRarePieceOnThePrizeList()
+	{
+		StartAtMenu();
+		JackpotManager jackpot = EnterJackpot();
+		string rare = jackpot.prizeList.prizeList[7];
+		UserData.Ruby = 1;
+		// The first draw passes the fail chance, the second lands in the rare band.
+		Random.seed = 4;
+		Spin(jackpot);
+		Assert.Equal(new[] { rare, rare, rare }, new[] { jackpot.slot1, jackpot.slot2, jackpot.slot3 }.Select(reel => reel[0].spriteName));
+		int set = rare.StartsWith("101") ? 0 : 1, slot = rare.EndsWith("body") ? 0 : rare.EndsWith("head") ? 1 : 2;
+		Assert.Equal(ItemStatus.Buy, UserData.GetItemState(set, slot, true).status);
+	}
+
+	[Fact]
 	public void BackAndTheBackKeyReturnToTheScreenBeforeAndSoundFollows()
 	{
 		StartAtMenu();

@@ -172,7 +172,8 @@ public class SinglePlayTests : GameTest
 		Fly(1f);
 		Assert.Equal(16f, Pumpkins.Min(p => p.transform.position.x), 3);
 
-		Click("WholeGameManager.SetGameState", "MainMenu");
+		Wait(1.5f);
+		Click("GamePlayUI.ButtonClick_Home");
 		Wait(1f);
 		Assert.Equal(StringData.Scene.MainMenu, Application.loadedLevelName);
 		Assert.Equal(new[] { GameState.MainMenu }, States);
@@ -211,10 +212,10 @@ public class SinglePlayTests : GameTest
 		EatStars(7);
 		Click("GamePlayUI.ButtonClick_Go");
 		Fly(3f);
-		Engine.ApplicationPause(true);
+		Host.Do("pause");
 		Assert.True(Shown("PauseWindow"));
 		Wait(7f);
-		Engine.ApplicationPause(false);
+		Host.Do("resume");
 		Click("GamePlayUI.ButtonClick_Resume");
 		Fly(2f);
 		Assert.True(Ghost.isUnbeatable);
@@ -253,13 +254,20 @@ public class SinglePlayTests : GameTest
 		Assert.Equal(5, steps["ACHIEVEMENT_ID_JUMP_5"]);
 		Assert.Equal(1, steps["ACHIEVEMENT_SINGLE_PLAY_1"]);
 		Assert.False(steps.ContainsKey("ACHIEVEMENT_ID_JUMP_20"));
+
+		Wait(2f);
+		Click("GamePlayUI.ButtonClick_Retry");
+		Wait(0.1f);
+		Assert.Equal(2, steps["ACHIEVEMENT_SINGLE_PLAY_1"]);
 	}
 
 	[Fact]
-	public void TheCostumeBoughtInTheShopIsWornInPlay()
+	public void TheCostumeWornIsWornInPlayAfterARestart()
 	{
 		StartAtMenu();
 		BuyInTheShop(9, 1);
+		Restart();
+		Wait(7f);
 		Click("MainMenuManager.ClickSinglePlay");
 		Wait(0.5f);
 		Char_Info info = Find<Char_Info>();

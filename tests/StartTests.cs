@@ -13,8 +13,8 @@ public class StartTests : GameTest
 	public void BootGoesThroughTheLogoToTheMenu()
 	{
 		PlayerPrefs.SetInt("LaunchFirst", 1);
+		Host.Language = SystemLanguage.Korean;
 		Restart();
-		Application.systemLanguage = SystemLanguage.Korean;
 		Wait(1f);
 		Assert.Equal(StringData.Scene.Logo, Application.loadedLevelName);
 		Assert.Equal("BGM_Logo", Find<AudioSource>().clip.name);
@@ -141,6 +141,7 @@ public class StartTests : GameTest
 	public void MenuButtonsReachReviewAnnounceSignInAndTheServiceScreens()
 	{
 		StartAtMenu();
+		Assert.False(Shown("JackpotFree"));
 		Click("MainMenuManager.ClickReview");
 		Assert.Equal(5, UserData.Ruby);
 		Click("MainMenuManager.ClickAnnounce");

@@ -16,12 +16,15 @@ public static class Host
 
 	/// <summary>The version the market reports to AndroidManager (MARKET_VERSION, default 1.0).</summary>
 	public static string MarketVersion = Environment.GetEnvironmentVariable("MARKET_VERSION") ?? "1.0";
+	/// <summary>The phone's language (SYSTEM_LANGUAGE, default English).</summary>
+	public static SystemLanguage Language = (SystemLanguage)Enum.Parse(typeof(SystemLanguage), Environment.GetEnvironmentVariable("SYSTEM_LANGUAGE") ?? "English");
 	static int answeredThread, answeredVersion;
 
 	/// <summary>A fresh world and service, the scene table registered, the boot scene loaded.</summary>
 	public static void Start()
 	{
 		Engine.Reset();
+		Application.systemLanguage = Language;
 		PlayGamesPlatform.Reset();
 		InmobiManager.asked.Clear();
 		IAP.purchases.Clear();
@@ -67,27 +70,40 @@ public static class Host
 
 	public static void Key(KeyCode key) { Input.PressKey(key); }
 
-	/// <summary>What a button does: calls a public method on the live component, e.g. "MainMenuManager.ClickShop".</summary>
+	/// <summary>
+	/// What a button does: calls a public method on the live component, e.g. "MainMenuManager.ClickShop",
+	/// or on the n-th shown one of its type as `show Type` numbers them, e.g. "ItemInfo#16.SelectItem".
+	/// An exception it throws is logged as one thrown in a frame.
+	/// </summary>
 	public static object Click(string target, string argument = null)
 	{
 		string[] parts = target.Split('.');
 		Component component = Live(parts[0]);
 		if (component == null) throw new ArgumentException("no live " + parts[0]);
-		MethodInfo method = component.GetType().GetMethods().First(m => m.Name == parts[1] && m.GetParameters().Length == (argument == null ? 0 : 1));
+		MethodInfo method = component.GetType().GetMethods().FirstOrDefault(m => m.Name == parts[parts.Length - 1] && m.GetParameters().Length == (argument == null ? 0 : 1));
+		if (method == null) throw new ArgumentException("no method " + target);
 		object[] args = argument == null ? null : new object[] { Parse(argument, method.GetParameters()[0].ParameterType) };
-		return method.Invoke(component, args);
+		try { return method.Invoke(component, args); }
+		catch (TargetInvocationException e) { Engine.Report(e.InnerException); return null; }
 	}
 
-	static Component Live(string typeName)
+	static Component Live(string name)
 	{
+		string[] parts = name.Split('#');
+		if (parts.Length > 1) return Shown(parts[0]).ElementAtOrDefault(int.Parse(parts[1]));
 		Component found = null;
 		foreach (Component c in Engine.FindAll<Component>())
-			if (c.GetType().Name == typeName)
+			if (c.GetType().Name == name)
 			{
 				if (c.gameObject.activeInHierarchy) return c;
 				if (found == null) found = c;
 			}
 		return found;
+	}
+
+	static IEnumerable<Component> Shown(string typeName)
+	{
+		return Engine.FindAll<Component>().Where(c => c.GetType().Name == typeName && c.gameObject.activeInHierarchy);
 	}
 
 	static object Parse(string text, Type type)
@@ -107,13 +123,27 @@ public static class Host
 			case "wait": Wait(float.Parse(arg, CultureInfo.InvariantCulture)); return null;
 			case "tap": Tap(); return null;
 			case "key": Key((KeyCode)Enum.Parse(typeof(KeyCode), arg)); return null;
-			case "show": return Show();
+			case "pause": Engine.ApplicationPause(true); return null;
+			case "resume": Engine.ApplicationPause(false); return null;
+			case "show": return arg == null ? Show() : ShowAll(arg);
 			case "click":
-				string[] call = arg.Split(new[] { ' ' }, 2);
-				Click(call[0], call.Length > 1 ? call[1] : null);
+				string[] call = (arg ?? "").Split(new[] { ' ' }, 2);
+				try { Click(call[0], call.Length > 1 ? call[1] : null); }
+				catch (Exception e) when (e is ArgumentException || e is FormatException) { break; }
 				return null;
-			default: return "unknown step: " + line + "\n";
 		}
+		return "unknown step: " + line + "\n";
+	}
+
+	/// <summary>Each shown component of a type, numbered as a click names it, with the shown labels and sprites under it.</summary>
+	static string ShowAll(string typeName)
+	{
+		StringBuilder sb = new StringBuilder();
+		int n = 0;
+		foreach (Component c in Shown(typeName))
+			sb.AppendLine("#" + n++ + " " + c.name + ": " + string.Join(" | ", c.GetComponentsInChildren<UIWidget>()
+				.Select(w => w is UILabel ? ((UILabel)w).text : w is UISprite ? ((UISprite)w).spriteName : "").Where(t => t != "")));
+		return sb.ToString();
 	}
 
 	/// <summary>The loaded scene, the state stack top first, the saved counts, and every active label and sprite.</summary>

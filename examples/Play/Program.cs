@@ -1,5 +1,5 @@
 // The host's start: boots the game and runs the steps read from standard input, one a line:
-//   wait <seconds> | tap | click <Component>.<Method> [argument] | key <KeyCode> | show
+//   wait <seconds> | tap | click <Component>[#n].<Method> [argument] | key <KeyCode> | pause | resume | show [Component]
 // It ends at the end of its input or when the game quits.
 using System;
 using UnityEngine;

@@ -4,6 +4,7 @@
 // It keeps achievement progress and the best leaderboard score so a run can show them.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using GooglePlayGames.BasicApi.Multiplayer;
 
 namespace GooglePlayGames.BasicApi.Multiplayer
@@ -152,7 +153,12 @@ namespace GooglePlayGames
 
 		public void Authenticate(Action<bool> callback) { signedIn = true; callback(true); }
 		public bool IsAuthenticated() { return signedIn; }
-		public void ShowAchievementsUI() { screens.Add("Achievements"); }
+		/// <summary>The screen's content, each achievement with its steps, goes to the host's output.</summary>
+		public void ShowAchievementsUI()
+		{
+			screens.Add("Achievements");
+			Console.WriteLine("Achievements: " + string.Join(", ", achievementSteps.Select(a => a.Key + " " + a.Value)));
+		}
 		public void ShowLeaderboardUI() { screens.Add("Leaderboard"); }
 		public void IncrementAchievement(string achievementId, int steps, Action<bool> callback)
 		{

@@ -144,7 +144,8 @@ namespace UnityEngine
 			catch (TargetInvocationException e) { Report(e.InnerException); return null; }
 		}
 
-		static void Report(Exception e)
+		/// <summary>An exception a script threw: recorded and logged, as Unity logs it and goes on.</summary>
+		public static void Report(Exception e)
 		{
 			Exceptions.Add(e);
 			Debug.LogException(e);

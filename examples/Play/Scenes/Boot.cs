@@ -66,7 +66,7 @@ public static partial class Scenes
 		Sprite("Title", main, "title");
 		foreach (string name in new[] { "SinglePlayButton", "MultiPlayButton", "ShopButton", "JackpotButton", "LeaderBoardButton", "AchievementButton", "AnnounceButton" })
 			Button(name, main);
-		menu.m_jackpotFree = Sprite("JackpotFree", main, "jackpot_free").gameObject;
+		menu.m_jackpotFree = Sprite("JackpotFree", main, "jackpot_free", false).gameObject;
 		menu.SigninBtn = Button("SignInButton", main);
 		menu.pumpkinAni = Anim(Button("Pumpkin", main), "PumpkinAni");
 		SoundToggle(main);

@@ -112,6 +112,7 @@ public static partial class Scenes
 		screen.m_ResultScore = Label("ResultScore", result);
 		screen.m_ResultHiScore = Label("ResultBest", result);
 		screen.m_NewRecord = Sprite("NewRecord", result, "new_record", false).gameObject;
+		// Their clicks: GamePlayUI.ButtonClick_Retry, GamePlayManager.SaveMe and GamePlayUI.ButtonClick_Home.
 		foreach (string name in new[] { "RetryButton", "SaveMeButton", "HomeButton" }) Button(name, result);
 
 		screen.m_ReadyLabel = Label("Ready", s, "", false);
@@ -126,6 +127,7 @@ public static partial class Scenes
 		screen.m_RowScore = Array(4, i => Label("RowScore", rows[i]));
 		screen.m_RowWin = Array(4, i => Sprite("Win", rows[i], "win", false).gameObject);
 		screen.m_RowSelf = Array(4, i => Sprite("Me", rows[i], "me", false).gameObject);
+		// Their clicks: GamePlayManager.SaveMe and GamePlayUI.ButtonClick_Home.
 		foreach (string name in new[] { "SaveMeButton", "HomeButton" }) Button(name, multi);
 
 		// The minimap is part of the item HUD, shown in the item match only.
