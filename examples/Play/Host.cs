@@ -91,14 +91,7 @@ public static class Host
 	{
 		string[] parts = name.Split('#');
 		if (parts.Length > 1) return Shown(parts[0]).ElementAtOrDefault(int.Parse(parts[1]));
-		Component found = null;
-		foreach (Component c in Engine.FindAll<Component>())
-			if (c.GetType().Name == name)
-			{
-				if (c.gameObject.activeInHierarchy) return c;
-				if (found == null) found = c;
-			}
-		return found;
+		return Shown(name).FirstOrDefault() ?? Engine.FindAll<Component>().FirstOrDefault(c => c.GetType().Name == name);
 	}
 
 	static IEnumerable<Component> Shown(string typeName)
