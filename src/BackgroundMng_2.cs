@@ -109,6 +109,9 @@ public class BackgroundMng_2 : BackgroundManager
 	public override void MoveStart()
 	{
 		m_bMove = true;
+		// Coroutines of an earlier start that have not yet seen m_bMove go false are stopped
+		// here, so a stop and start within one frame leaves a single set running.
+		StopAllCoroutines();
 		
 		StartCoroutine(Move_Co(m_BackgroundCount_1, m_speed_Backs_1, m_script_Background_1, m_Transform_Backs_1, m_size_Backs_1));
 		StartCoroutine(Move_Co(m_BackgroundCount_2, m_speed_Backs_2, m_script_Background_2, m_Transform_Backs_2, m_size_Backs_2));
@@ -146,6 +149,9 @@ public class BackgroundMng_2 : BackgroundManager
 	IEnumerator Move_Co(int _cnt, float _speed, Background[] _Backgrounds, Transform[] _trans, float _boundsSizeX)
 	{
 		while (m_bMove == true) {
+			// The floor reads its stored speed every frame, so the fever's change applies at once.
+			if (_trans == m_Transform_Backs_floor)
+				_speed = m_speed_Backs_floor;
 			for (int i = 0; i < _cnt; ++i) {
 				if (_Backgrounds [i].M_bActive) {
 					_trans [i].Translate ((-Vector2.right) * Time.deltaTime * _speed);
@@ -159,9 +165,11 @@ public class BackgroundMng_2 : BackgroundManager
 					_Backgrounds [i].SetMyActive (true);
 					pos = _trans [idx].localPosition;
 					// Example: with a width of 10 and the neighbour at x=5, the segment goes to
-					// 15, less this frame's move, to match the others.
+					// 15. Segment 0's neighbour, the last, moves later in this loop, so this
+					// frame's move is taken off in advance; any other has moved already.
 					pos.x += _boundsSizeX;
-					pos.x -= Time.deltaTime * _speed;
+					if (idx > i)
+						pos.x -= Time.deltaTime * _speed;
 					_trans [i].localPosition = pos;
 				}
 			}
@@ -183,7 +191,8 @@ public class BackgroundMng_2 : BackgroundManager
 				_Backgrounds [i].SetMyActive (true);
 				pos = _trans [idx].localPosition;
 				pos.x += _boundsSizeX;
-				pos.x -= Time.deltaTime * _speed;
+				if (idx > i)
+					pos.x -= Time.deltaTime * _speed;
 				_trans [i].localPosition = pos;
 			}
 		}
@@ -323,8 +332,8 @@ public class BackgroundMng_2 : BackgroundManager
 
 	public override void BlackMagicStart()
 	{
-		// Updates only the stored floor speed. Coroutines already running keep the speed they were
-		// given.
+		// Updates the stored floor speed, which the running floor coroutine reads from its next
+		// frame on.
 		m_speed_Backs_floor = GamePlayData.FeverSpeed;
 	}
 	

@@ -105,9 +105,12 @@ public class BackgroundMng_3 : BackgroundManager
 	public override void MoveStart()
 	{
 		m_bMove = true;
+		// Coroutines of an earlier start that have not yet seen m_bMove go false are stopped
+		// here, so a stop and start within one frame leaves a single set running.
+		StopAllCoroutines();
 		
-		// One coroutine per layer. Each captures its speed and size now and stops once m_bMove is
-		// false.
+		// One coroutine per layer. Each captures its speed and size now, but the floor reads its
+		// speed again every frame; each stops once m_bMove is false.
 		StartCoroutine(Move_Co(m_BackgroundCount_1, m_speed_Backs_1, m_script_Background_1, m_Transform_Backs_1, m_size_Backs_1));
 		StartCoroutine(Move_Co(m_BackgroundCount_2, m_speed_Backs_2, m_script_Background_2, m_Transform_Backs_2, m_size_Backs_2));
 		StartCoroutine(Move_Co(m_BackgroundCount_3, m_speed_Backs_3, m_script_Background_3, m_Transform_Backs_3, m_size_Backs_3));
@@ -141,6 +144,9 @@ public class BackgroundMng_3 : BackgroundManager
 	IEnumerator Move_Co(int _cnt, float _speed, Background[] _Backgrounds, Transform[] _trans, float _boundsSizeX)
 	{
 		while (m_bMove == true) {
+			// The floor reads its stored speed every frame, so the fever's change applies at once.
+			if (_trans == m_Transform_Backs_floor)
+				_speed = m_speed_Backs_floor;
 			for (int i = 0; i < _cnt; ++i) {
 				if (_Backgrounds [i].M_bActive) {
 					_trans [i].Translate ((-Vector2.right) * Time.deltaTime * _speed);
@@ -153,10 +159,12 @@ public class BackgroundMng_3 : BackgroundManager
 					
 					_Backgrounds [i].SetMyActive (true);
 					pos = _trans [idx].localPosition;
-					// Example: with a width of 10 and the predecessor at x=5, the new x is 15
-					// minus this frame's step.
+					// Example: with a width of 10 and the predecessor at x=5, the new x is 15.
+					// Segment 0's predecessor, the last, moves later in this loop, so this
+					// frame's step is taken off in advance; any other has moved already.
 					pos.x += _boundsSizeX;
-					pos.x -= Time.deltaTime * _speed;
+					if (idx > i)
+						pos.x -= Time.deltaTime * _speed;
 					_trans [i].localPosition = pos;
 				}
 			}
@@ -178,7 +186,8 @@ public class BackgroundMng_3 : BackgroundManager
 				_Backgrounds [i].SetMyActive (true);
 				pos = _trans [idx].localPosition;
 				pos.x += _boundsSizeX;
-				pos.x -= Time.deltaTime * _speed;
+				if (idx > i)
+					pos.x -= Time.deltaTime * _speed;
 				_trans [i].localPosition = pos;
 			}
 		}
@@ -278,8 +287,8 @@ public class BackgroundMng_3 : BackgroundManager
 	
 	public override void BlackMagicStart()
 	{
-		// Only the stored floor speed changes. Coroutines that are already running keep their
-		// captured value.
+		// Only the stored floor speed changes; the running floor coroutine reads it from its
+		// next frame on.
 		m_speed_Backs_floor = GamePlayData.FeverSpeed;
 	}
 	

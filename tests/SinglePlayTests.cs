@@ -97,6 +97,41 @@ public class SinglePlayTests : GameTest
 		Assert.Equal(0, Obj("FeverGauge").GetComponent<UISprite>().width);
 	}
 
+	/// <summary>How far the rightmost segment of a layer of the running background moves in one frame.</summary>
+	static float FrameStep(string layer)
+	{
+		Transform last = Engine.FindAll<Background>().Where(b => b.name == "Back_" + layer + "(Clone)").Select(b => b.transform).OrderBy(t => t.localPosition.x).Last();
+		float x = last.localPosition.x;
+		Host.Step();
+		return last.localPosition.x - x;
+	}
+
+	[Fact]
+	public void EachBackgroundScrollsOnceAndItsFloorKeepsPaceWithTheFever()
+	{
+		var backgrounds = new System.Collections.Generic.HashSet<System.Type>();
+		foreach (int seed in new[] { 0, 1, 5 })
+		{
+			StartAtMenu();
+			Random.seed = seed;
+			Click("MainMenuManager.ClickSinglePlay");
+			Wait(0.5f);
+			Host.Tap();
+			Fly(1f);
+			backgrounds.Add(BackgroundManager.Instance.GetType());
+			// A pause resumed within the same frame leaves one set of layers scrolling.
+			Click("GamePlayUI.ButtonClick_Pause");
+			Click("GamePlayUI.ButtonClick_Resume");
+			Assert.Equal(-1f * Time.deltaTime, FrameStep("1"), 4);
+			Assert.Equal(-GamePlayData.BasicSpeed * Time.deltaTime, FrameStep("floor"), 4);
+
+			EatStars(7);
+			Click("GamePlayUI.ButtonClick_Go");
+			Assert.Equal(-GamePlayData.FeverSpeed * Time.deltaTime, FrameStep("floor"), 4);
+		}
+		Assert.Equal(3, backgrounds.Count);
+	}
+
 	[Fact]
 	public void TheFloorEndsTheRunWithTheResultAndTheBest()
 	{
