@@ -213,7 +213,9 @@ public class Char_Info : MonoBehaviour {
 			break;
 		case ItemType.Accessory :
 			acce.renderer.enabled = false;
-			acce2.renderer.enabled = false;
+			// The second piece is hidden as the head's is, so wearing a two-piece accessory
+			// shows it again.
+			acce2.gameObject.SetActive(false);
 			break;
 		}
 	}

@@ -59,8 +59,8 @@ public class JackpotManager : MonoBehaviour
     /// </summary>
     private List<string> validItems = new List<string>();
     /// <summary>
-    /// One {set, type} pair per item placed in validItems; InitItems reads entries 0 to 3, so fewer
-    /// than four pairs throws there.
+    /// One {set, type} pair per pool slot from 4 on, {-1, prize} where a currency prize fills it;
+    /// InitItems reads entries 0 to 3.
     /// </summary>
     private List<int[]> validItemsIndex = new List<int[]>();
     enum ResultState { e_Success, e_Fail };
@@ -229,11 +229,12 @@ public class JackpotManager : MonoBehaviour
                     break;
                 }
             }
-            // With every item of this type owned, a currency prize fills the slot and no index
-            // pair is added, so validItemsIndex ends shorter than validItems.
+            // With every item of this type owned, a currency prize fills the slot; its pair is
+            // {-1, prize}, so validItemsIndex stays row for row with pool slots 4 and up.
             if (flag)
             {
                 validItems.Add(rew_normal[i]);
+                validItemsIndex.Add(new int[] { -1, i });
             }
             else
             {
@@ -265,11 +266,12 @@ public class JackpotManager : MonoBehaviour
                     break;
                 }
             }
-            // isCompleted is never reset between types, so the first type with a missing rare item
-            // keeps it false for the rest.
-            if (isCompleted)
+            // isCompleted is never reset between types, so one missing rare item keeps it false;
+            // the pool is complete only when the last type is checked with it still true.
+            if (isCompleted && i == 2)
             {
                 validItems.Add(rew_normal[3]);
+                validItemsIndex.Add(new int[] { -1, 3 });
                 this.rareStar.enabled = false;
                 break;
             }

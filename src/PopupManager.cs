@@ -108,7 +108,7 @@ public class PopupManager : MonoBehaviour {
 	private void OpenNewVersion()
 	{
 		alarm.gameObject.SetActive(true);
-		notice.gameObject.GetComponent<Animation>().Play ();
+		alarm.gameObject.GetComponent<Animation>().Play ();
 	}
 
 	private void OpenDailyCheck()

@@ -304,23 +304,23 @@ public class ShopManager : MonoBehaviour
 		switch (type)
 		{
 			case ItemType.Head:
-				ItemStatus tmp = UserData.GetItemState(((selHead >= 100) ? selHead - 100 : selHead), (type == ItemType.Accessory) ? 2 : ((int)type-1), (selHead >= 100)).status;
+				ItemStatus tmp = UserData.GetItemState(((equipHead >= 100) ? equipHead - 100 : equipHead), (type == ItemType.Accessory) ? 2 : ((int)type-1), (equipHead >= 100)).status;
 				equipedItem[0].spriteName = "head";
-				UserData.SetItemState(selHead, type, (tmp == ItemStatus.NotBuy) ? ItemStatus.NotBuy : ItemStatus.Buy, (selHead >= 100));
+				UserData.SetItemState(equipHead, type, (tmp == ItemStatus.NotBuy) ? ItemStatus.NotBuy : ItemStatus.Buy, (equipHead >= 100));
 				equipHead = -1;
 				selHead = (originHead != -1) ? originHead : -1;
 				break;
 			case ItemType.Body:
-				tmp = UserData.GetItemState(((selBody >= 100) ? selBody - 100 : selBody), (type == ItemType.Accessory) ? 2 : ((int)type-1), (selBody >= 100)).status;
+				tmp = UserData.GetItemState(((equipBody >= 100) ? equipBody - 100 : equipBody), (type == ItemType.Accessory) ? 2 : ((int)type-1), (equipBody >= 100)).status;
 				equipedItem[1].spriteName = "body";
-				UserData.SetItemState(selBody, type, (tmp == ItemStatus.NotBuy) ? ItemStatus.NotBuy : ItemStatus.Buy, (selBody >= 100));
+				UserData.SetItemState(equipBody, type, (tmp == ItemStatus.NotBuy) ? ItemStatus.NotBuy : ItemStatus.Buy, (equipBody >= 100));
 				equipBody = -1;
 				selBody = (originBody != -1) ? originBody : -1;
 				break;
 			case ItemType.Accessory:
-				tmp = UserData.GetItemState(((selAcce >= 100) ? selAcce - 100 : selAcce), (type == ItemType.Accessory) ? 2 : ((int)type-1), (selAcce >= 100)).status;
+				tmp = UserData.GetItemState(((equipAcce >= 100) ? equipAcce - 100 : equipAcce), (type == ItemType.Accessory) ? 2 : ((int)type-1), (equipAcce >= 100)).status;
 				equipedItem[2].spriteName = "acc";
-				UserData.SetItemState(selAcce, type, (tmp == ItemStatus.NotBuy) ? ItemStatus.NotBuy : ItemStatus.Buy, (selAcce >= 100));
+				UserData.SetItemState(equipAcce, type, (tmp == ItemStatus.NotBuy) ? ItemStatus.NotBuy : ItemStatus.Buy, (equipAcce >= 100));
 				equipAcce = -1;
 				selAcce = (originAcce != -1) ? originAcce : -1;
 				break;

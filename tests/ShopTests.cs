@@ -136,6 +136,18 @@ public class ShopTests : GameTest
 		Assert.Equal(ItemStatus.Equip, GameData.GetItemState(4, ItemType.Body));
 		Assert.Equal(ItemStatus.Buy, GameData.GetItemState(7, ItemType.Accessory));
 
+		// Worn again after it was taken off, a two-piece accessory shows both pieces.
+		shop.itemInstances[7, 2].SelectItem();
+		Assert.True(c.acce2.renderer.enabled && c.acce2.gameObject.activeInHierarchy);
+
+		// Wearing an owned head after a locked one was tried on takes off the head worn before.
+		UserData.SetItemState(2, ItemType.Head, ItemStatus.Buy, false);
+		UserData.SetItemState(3, ItemType.Head, ItemStatus.Buy, false);
+		shop.itemInstances[2, 1].SelectItem();
+		shop.itemInstances[5, 1].SelectItem();
+		shop.itemInstances[3, 1].SelectItem();
+		Assert.Equal(new[] { ItemStatus.Buy, ItemStatus.Equip, ItemStatus.NotBuy }, new[] { 2, 3, 5 }.Select(set => GameData.GetItemState(set, ItemType.Head)));
+
 		Click("ShopManager.ClickChangeBtn_2");
 		Assert.Equal(new[] { "3", "3a2", "3a" }, new[] { c.o_body, c.o_hand1, c.o_hand2 }.Select(s => s.spriteName));
 		Assert.True(c.tail_pink.gameObject.activeSelf);
@@ -295,6 +307,22 @@ public class ShopTests : GameTest
 		Assert.Equal(new[] { rare, rare, rare }, new[] { jackpot.slot1, jackpot.slot2, jackpot.slot3 }.Select(reel => reel[0].spriteName));
 		int set = rare.StartsWith("101") ? 0 : 1, slot = rare.EndsWith("body") ? 0 : rare.EndsWith("head") ? 1 : 2;
 		Assert.Equal(ItemStatus.Buy, UserData.GetItemState(set, slot, true).status);
+
+		// Every body owned, the rare ones too: rubies fill the body slot, the rare pieces left are
+		// still offered, and the rare band still pays one.
+		for (int body = 0; body < 13; body++) UserData.SetItemState(body, ItemType.Body, ItemStatus.Buy, false);
+		for (int body = 0; body < 2; body++) UserData.SetItemState(body, ItemType.Body, ItemStatus.Buy, true);
+		Click("JackpotManager.ClickBackButton");
+		Wait(1f);
+		jackpot = EnterJackpot();
+		Assert.Equal("spin_1", jackpot.prizeList.prizeList[4]);
+		Assert.True(jackpot.rareStar.enabled);
+		rare = jackpot.prizeList.prizeList[7];
+		Assert.DoesNotContain("body", rare);
+		UserData.Ruby = 1;
+		Random.seed = 4;
+		Spin(jackpot);
+		Assert.Equal(new[] { rare, rare, rare }, new[] { jackpot.slot1, jackpot.slot2, jackpot.slot3 }.Select(reel => reel[0].spriteName));
 	}
 
 	[Fact]

@@ -114,7 +114,9 @@ public class StartTests : GameTest
 
 		Host.MarketVersion = "1.1";
 		Restart();
-		Wait(7f);
+		for (int i = 0; i < 400 && !Shown("NewVersion"); i++) Host.Step();
+		Assert.Equal("NewVersionAni", Obj("NewVersion").animation.playingClip);
+		Wait(1f);
 		Assert.True(Shown("NewVersion"));
 		Click("Alarm.ClickOK");
 		Assert.False(Shown("NewVersion"));

@@ -97,6 +97,7 @@ public static partial class Scenes
 		Button("NotTodayButton", popups.notice.transform);
 		Button("NoticeOK", popups.notice.transform);
 		popups.alarm = Add<Alarm>("NewVersion", menu.popup.transform, false);
+		Anim(popups.alarm.gameObject, "NewVersionAni");
 		Label("NewVersionLabel", popups.alarm.transform, "A new version is out. Update now?");
 		Button("NewVersionOK", popups.alarm.transform);
 		popups.review = Obj("ReviewPopup", menu.popup.transform, false);

@@ -38,7 +38,8 @@ public static partial class Scenes
 		Build.Tk("head_02", c.head.transform, "", false);
 		c.acce = Build.Tk("acce", body, "");
 		c.acce2 = Build.Tk("acce2", c.acce.transform, "", false);
-		foreach (tk2dSprite costume in new[] { c.body, c.head, c.acce, c.acce2 }) costume.renderer.enabled = false;
+		// The second pieces of head and accessory are hidden by their object, as the game shows them.
+		foreach (tk2dSprite costume in new[] { c.body, c.head, c.acce }) costume.renderer.enabled = false;
 		ParticleSystem[] tails = Build.Array(4, t => Build.Add<ParticleSystem>(new[] { "tail_blue", "tail_yellow", "tail_pink", "tail_white" }[t], go.transform, t == tail));
 		c.tail_blue = tails[0];
 		c.tail_yellow = tails[1];
