@@ -129,7 +129,8 @@ public class ErrorReport : MonoBehaviour
 
 		m_bIsOccur = true;
 
-		// Saved lines go oldest first, then the failing entry.
+		// Saved lines go oldest first, then the failing entry; each report starts afresh.
+		m_debugText = string.Empty;
 		foreach (ReportData data in m_logDataList) 
 		{
 			m_debugText += (data.type + " : " + data.log + "\r\n" + data.stack + "\r\n");

@@ -877,8 +877,8 @@ public class GamePlayManager : MonoBehaviour
 		GooglePlay.Google.SendMessageToAll(true, (byte)DataMessageType.e_ReadyToStart, m_StartTime);
 		StartCoroutine("ReadyToStart");
 		
-		// m_DataState is cleared and set to null here. Any later SetDataReceivedState or
-		// SetDataSelf call on this peer would then dereference null.
+		// m_DataState is cleared and set to null here; a late SetDataReceivedState is then
+		// ignored.
 		m_DataState.Clear();
 		m_DataState = null;
 	}
@@ -1106,7 +1106,8 @@ public class GamePlayManager : MonoBehaviour
 	public void SetDataReceivedState(string senderId, byte[] data)
 	{
 		bool _receivedData = GooglePlay.Google.ByteArrToBool(data);
-		m_DataState[senderId] = _receivedData;
+		if(m_DataState != null)
+			m_DataState[senderId] = _receivedData;
 	}
 
 	public void SetDataSelf(bool _b)
@@ -1555,9 +1556,8 @@ public class GamePlayManager : MonoBehaviour
 			_cnt++;
 		}
 
-		// _win holds the value for the last player in the loop, not for the local player, so this
-		// picks the music by the bottom rank.
-		if(_win == true)
+		// The music follows the local player's place: the top two win.
+		if(Array.IndexOf(_IdArr, m_MyId) < 2)
 		{
 			GamePlay.Sound.PlaySound(SoundManager.SoundList.BGM_Ending, false);
 		}
@@ -1738,7 +1738,8 @@ public class GamePlayManager : MonoBehaviour
 			}
 		}
 
-		if(_win == true)
+		// The music follows the local player's rank, not the last one laid out.
+		if(m_Dic_Rank[m_MyId] < 2)
 		{
 			GamePlay.Sound.PlaySound(SoundManager.SoundList.BGM_Ending, false);
 		}
@@ -2492,9 +2493,10 @@ public class GamePlayManager : MonoBehaviour
 		m_Bomb[_idx].transform.Translate(0, 500, 0);
 		m_script_Bomb[_idx].Active = false;
 		
-		// Stops by name, which stops every running WaveWing. Another bomb still in flight loses
-		// its animation.
-		StopCoroutine("WaveWing");
+		// Stops by name, which stops every running WaveWing, so only once no other bomb is in
+		// flight.
+		if(!Array.Exists(m_script_Bomb, bomb => bomb.Active))
+			StopCoroutine("WaveWing");
 		
 		yield break;
 	}
@@ -2538,12 +2540,11 @@ public class GamePlayManager : MonoBehaviour
 		
 		// Uses the first free fog from the pool of 6 after a 0.1 s delay. If none is free the use
 		// is dropped.
+		yield return new WaitForSeconds(0.1f);
 		for(int i=0; i<m_Fog.Length; i++)
 		{
 			if(m_script_Fog[i].Active == false)
 			{
-				yield return new WaitForSeconds(0.1f);
-				
 				m_Fog[i].transform.localPosition = pos;
 				m_script_Fog[i].Active = true;
 				m_script_Fog[i].IsUseSelf = bSelf;
@@ -2572,12 +2573,11 @@ public class GamePlayManager : MonoBehaviour
 
 		// Uses the first free mine from the pool of 6 after a 0.1 s delay, keeping the user's id.
 		// If none is free the use is dropped.
+		yield return new WaitForSeconds(0.1f);
 		for(int i=0; i<m_MIne.Length; i++)
 		{
 			if(m_script_Mine[i].Active == false)
 			{
-				yield return new WaitForSeconds(0.1f);
-				
 				m_MIne[i].transform.localPosition = pos;
 				m_script_Mine[i].Active = true;
 				m_script_Mine[i].IsUseSelf = bSelf;

@@ -457,10 +457,9 @@ public class ItemManager : MonoBehaviour {
 			}
 		}
 
-		// The int range 0 to 100 includes 100, and 100 matches no band, so about 1 in 101 draws
-		// keeps the current item. Rank 1 mostly gets mines, paint and fog; lower ranks get bombs
-		// at 30% instead of mines.
-		int _RandomValue = Random.Range(0, 101);
+		// The int range 0 to 100 excludes 100, so every draw matches a band. Rank 1 mostly gets
+		// mines, paint and fog; lower ranks get bombs at 30% instead of mines.
+		int _RandomValue = Random.Range(0, 100);
 
 		// Ranks above 4 get no new item.
 		switch (_CurrRank)

@@ -83,7 +83,7 @@ public class ModeSelectManager : MonoBehaviour
 	
 	/// <summary>
 	/// After an invite or inbox request, buttons stay disabled for 2.5 seconds to block repeat
-	/// requests.
+	/// requests, and after that while the select window is still open over them.
 	/// </summary>
 	private IEnumerator RoomPreparing()
 	{
@@ -92,7 +92,7 @@ public class ModeSelectManager : MonoBehaviour
 		}
 		yield return new WaitForSeconds(2.5f);
 		foreach (Collider col in btnCols) {
-			col.enabled = true;
+			col.enabled = !SelectWindow.activeSelf;
 		}
 	}
 	

@@ -213,13 +213,15 @@ public class MyPlayer : MonoBehaviour
 		m_Left = null;
 		m_Right = null;
 		m_childAnimation = null;
+		DestroyImmediate(m_GhostParticle);
 		m_GhostParticle = null;
 		m_Fever_Tail_Particle = null;
 		m_Fever_Particle = null;
+		DestroyImmediate(m_BumpAnimation);
 		m_BumpAnimation = null;
 		
-		// Pooled effects are created outside this object's hierarchy, so they are destroyed by
-		// hand here.
+		// Pooled effects, like the ghost and bump effects above, are created outside this
+		// object's hierarchy, so they are destroyed by hand here.
 		for(int i=0;i<m_JumpAnimation.Length;i++)
 		{
 			DestroyImmediate(m_JumpAnimation[i]);
@@ -633,7 +635,7 @@ public class MyPlayer : MonoBehaviour
 				if(!m_bColl_Pumpkin)
 				{
 					Sound.PlaySound(SoundManager.SoundList.Game_Bottom, false, 1f);
-					m_bColl_Pumpkin = false;
+					m_bColl_Pumpkin = true;
 				}
 				
 				// The character is snapped to floor height, y = -3.24, so the ghost effect spawns
@@ -694,7 +696,7 @@ public class MyPlayer : MonoBehaviour
 			if(!m_bColl_Pumpkin)
 			{
 				Sound.PlaySound(SoundManager.SoundList.Game_Bottom, false, 1f);
-				m_bColl_Pumpkin = false;
+				m_bColl_Pumpkin = true;
 			}
 			
 			vv = m_Transform.localPosition; vv.y = -3.24f; m_Transform.localPosition = vv;

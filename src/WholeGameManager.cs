@@ -191,13 +191,14 @@ public class WholeGameManager : MonoBehaviour {
     /// <summary>
     /// Pops the top screen and reloads the one below it, falling back to MainMenu when nothing is
     /// left. Closing InGameShop only pops, because that shop was loaded additively over the screen
-    /// beneath it. Calling this on an empty stack makes Pop throw.
+    /// beneath it. On an empty stack (the logo) it goes to MainMenu.
     /// </summary>
     public void BackGameState ( )
     {
         if (CurGameState != GameState.InGameShop)
         {
-            gameState.Pop();
+            if (gameState.Count > 0)
+                gameState.Pop();
             if (gameState.Count == 0)
             {
                 gameState.Push(GameState.MainMenu);

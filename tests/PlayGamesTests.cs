@@ -122,7 +122,10 @@ public class PlayGamesTests : GameTest
 		Collider[] buttons = Find<ModeSelectManager>().btnCols;
 		Wait(2.4f);
 		Assert.DoesNotContain(buttons, b => b.enabled);
+		// Past the hold the select window still stands over them; closing it frees them.
 		Wait(0.2f);
+		Assert.DoesNotContain(buttons, b => b.enabled);
+		Click("ModeSelectManager.CloseSelectWindow");
 		Assert.All(buttons, b => Assert.True(b.enabled));
 
 		Click("ModeSelectManager.Invitation");
