@@ -5,6 +5,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using GooglePlayGames.BasicApi;
 using GooglePlayGames.BasicApi.Multiplayer;
 
 namespace GooglePlayGames.BasicApi.Multiplayer
@@ -127,8 +128,6 @@ namespace GooglePlayGames.BasicApi.Multiplayer
 			listener.OnPeersDisconnected(participantIds);
 		}
 	}
-
-	public delegate void InvitationHandler(Invitation invitation, bool shouldAutoAccept);
 }
 
 namespace GooglePlayGames
@@ -141,7 +140,7 @@ namespace GooglePlayGames
 		public static void Reset() { Instance = new PlayGamesPlatform(); }
 
 		bool signedIn;
-		InvitationHandler invitationHandler;
+		InvitationReceivedDelegate invitationHandler;
 		public Participant self = new Participant("Me", "p_me", Participant.ParticipantStatus.Joined, new Player("Me", "player_me"), false);
 		public readonly RealTimeClient RealTime;
 		public readonly Dictionary<string, int> achievementSteps = new Dictionary<string, int>();
@@ -173,7 +172,7 @@ namespace GooglePlayGames
 			if (!bestScores.TryGetValue(board, out best) || score > best) bestScores[board] = score;
 			callback(signedIn);
 		}
-		public void RegisterInvitationDelegate(InvitationHandler handler) { invitationHandler = handler; }
+		public void RegisterInvitationDelegate(InvitationReceivedDelegate handler) { invitationHandler = handler; }
 
 		/// <summary>The host's side: an invitation arrives from another phone.</summary>
 		public void DeliverInvitation(Invitation invitation) { if (invitationHandler != null) invitationHandler(invitation, false); }
