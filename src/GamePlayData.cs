@@ -16,11 +16,11 @@ public static class GamePlayData
 	/// These pickup counts are stored as float, so a caller comparing against an int counter
 	/// compares as float.
 	/// </summary>
-	private static	float				m_iEatCountForFever_Single = 7;
+	private static	float				m_fEatCountForFever_Single = 7;
 
-	private static	float				m_iEatCountForFever_Multi = 7;
+	private static	float				m_fEatCountForFever_Multi = 7;
 
-	private static	float				m_iEatCountForFever_Multi_Item = 7;
+	private static	float				m_fEatCountForFever_Multi_Item = 7;
 
 	private static	int					m_iMultiItemStage_ObstarcleCnt = 40;
 
@@ -64,7 +64,7 @@ public static class GamePlayData
 	{
 		get
 		{
-			return m_iEatCountForFever_Single;
+			return m_fEatCountForFever_Single;
 		}
 	}
 
@@ -72,7 +72,7 @@ public static class GamePlayData
 	{
 		get
 		{
-			return m_iEatCountForFever_Multi;
+			return m_fEatCountForFever_Multi;
 		}
 	}
 
@@ -80,7 +80,7 @@ public static class GamePlayData
 	{
 		get
 		{
-			return m_iEatCountForFever_Multi_Item;
+			return m_fEatCountForFever_Multi_Item;
 		}
 	}
 

@@ -164,7 +164,7 @@ public class GamePlayManager : MonoBehaviour
 	#region Unity
 	private void Awake()
 	{
-		// Cleared on every scene load.
+		// Cleared each time the play scene loads.
 		GamePlay.GameManager.isItemPlay = false;
 
 		if(GamePlay.GameManager.CurGameState == GameState.MultiPlay || GamePlay.GameManager.CurGameState == GameState.MultiPlay_Item)
@@ -191,33 +191,33 @@ public class GamePlayManager : MonoBehaviour
 		m_particle_FireWork = new GameObject[6];
 
 		// 결과 화면에서 불꽃 파티클 위치.
-		Vector3[] v3DestroyPos = new Vector3[m_particle_FireWork.Length];
+		Vector3[] v3FireWorkPos = new Vector3[m_particle_FireWork.Length];
 
 		// Local positions on the result camera for the six fireworks. FireWork plays them in index
 		// order.
-		v3DestroyPos[0].x = 4.962109f;
-		v3DestroyPos[0].y = -0.94f;
-		v3DestroyPos[0].z = 3f;
+		v3FireWorkPos[0].x = 4.962109f;
+		v3FireWorkPos[0].y = -0.94f;
+		v3FireWorkPos[0].z = 3f;
 
-		v3DestroyPos[1].x = -5.56f;
-		v3DestroyPos[1].y = -2.75f;
-		v3DestroyPos[1].z = 3f;
+		v3FireWorkPos[1].x = -5.56f;
+		v3FireWorkPos[1].y = -2.75f;
+		v3FireWorkPos[1].z = 3f;
 
-		v3DestroyPos[2].x = 5.8f;
-		v3DestroyPos[2].y = 1.64f;
-		v3DestroyPos[2].z = 3f;
+		v3FireWorkPos[2].x = 5.8f;
+		v3FireWorkPos[2].y = 1.64f;
+		v3FireWorkPos[2].z = 3f;
 
-		v3DestroyPos[3].x = -5.5f;
-		v3DestroyPos[3].y = 1.64f;
-		v3DestroyPos[3].z = 3f;
+		v3FireWorkPos[3].x = -5.5f;
+		v3FireWorkPos[3].y = 1.64f;
+		v3FireWorkPos[3].z = 3f;
 
-		v3DestroyPos[4].x = 5.69f;
-		v3DestroyPos[4].y = -3.88f;
-		v3DestroyPos[4].z = 3f;
+		v3FireWorkPos[4].x = 5.69f;
+		v3FireWorkPos[4].y = -3.88f;
+		v3FireWorkPos[4].z = 3f;
 		
-		v3DestroyPos[5].x = -5.18f;
-		v3DestroyPos[5].y = -4.58f;
-		v3DestroyPos[5].z = 3f;
+		v3FireWorkPos[5].x = -5.18f;
+		v3FireWorkPos[5].y = -4.58f;
+		v3FireWorkPos[5].z = 3f;
 
 		for(int i=0; i<m_particle_FireWork.Length; i++)
 		{
@@ -225,15 +225,15 @@ public class GamePlayManager : MonoBehaviour
 			m_particle_FireWork[i].transform.parent = m_ResultObjectCamera;
 
 			// 결과 화면에 있으니 로컬 position으로 설정.
-			m_particle_FireWork[i].transform.localPosition = v3DestroyPos[i];
+			m_particle_FireWork[i].transform.localPosition = v3FireWorkPos[i];
 		}
 		#endregion
 
 		if(GamePlay.GameManager.CurGameState == GameState.MultiPlay_Item)
 		{
 			#region Item init
-			// Pools are fixed-size: 3 bombs, 6 mines, 6 fog, 3 paint splashes. A use when all are
-			// busy is dropped.
+			// Pools are fixed-size: 3 bombs, 6 mines, 6 fog, 3 paint splashes. A bomb, mine or fog
+			// used when all of its kind are busy is dropped.
 			m_Paint = new GameObject[3];
 			m_Bomb = new GameObject[3];
 			m_MIne = new GameObject[6];
@@ -267,7 +267,7 @@ public class GamePlayManager : MonoBehaviour
 			}
 
 			// Product Item
-			for(int i=0; i<3; i++)
+			for(int i=0; i<m_Bomb.Length; i++)
 			{
 				m_Bomb[i] = Instantiate(m_pf_Bomb, v3Pos, Quaternion.identity) as GameObject;
 				m_script_Bomb[i] = m_Bomb[i].GetComponent<Item>();
@@ -275,7 +275,7 @@ public class GamePlayManager : MonoBehaviour
 				m_script_Bomb[i].SetExplosionParticle(m_ExplosionParticle);
 			}
 
-			for(int i=0; i<6; i++)
+			for(int i=0; i<m_MIne.Length; i++)
 			{
 				m_MIne[i] = Instantiate(m_pf_MIne, v3Pos, Quaternion.identity) as GameObject;
 				m_script_Mine[i] = m_MIne[i].GetComponent<Item>();
@@ -283,14 +283,14 @@ public class GamePlayManager : MonoBehaviour
 				m_script_Mine[i].SetExplosionParticle(m_ExplosionParticle);
 			}
 
-			for(int i=0; i<6; i++)
+			for(int i=0; i<m_Fog.Length; i++)
 			{
 				m_Fog[i] = Instantiate(m_pf_Fog, v3Pos, Quaternion.identity) as GameObject;
 				m_script_Fog[i] = m_Fog[i].GetComponent<Item>();
 				m_script_Fog[i].Kind = ItemManager.E_Kind.Fog;
 			}
 
-			for(int i=0; i<3; i++)
+			for(int i=0; i<m_Paint.Length; i++)
 			{
 				m_Paint[i] = Instantiate(m_pf_Paint, v3Pos, Quaternion.identity) as GameObject;
 				// Paint splashes are children of the main camera, so they stay fixed on screen.
@@ -740,8 +740,7 @@ public class GamePlayManager : MonoBehaviour
 	private void MultyGameStart()
 	{
 		participants = GooglePlay.Google.GetConnectedParticipants();		
-		Participant _self = GooglePlay.Google.GetSelf();
-		m_MyId = _self.ParticipantId;
+		m_MyId = GooglePlay.Google.GetSelf().ParticipantId;
 
 		for(int i=0; i<participants.Count; i++)
 		{
@@ -812,8 +811,7 @@ public class GamePlayManager : MonoBehaviour
 			GooglePlay.Google.SendMessageToAll(true, (byte)DataMessageType.e_Sender_ID);
 		}
 
-		Dictionary<string, int[]> _dic = GamePlay.GameManager.UserCostumes;
-		foreach(KeyValuePair<string, int[]> _kvp in _dic)
+		foreach(KeyValuePair<string, int[]> _kvp in GamePlay.GameManager.UserCostumes)
 		{
 			// The costume array is passed in the order [1], [0], [2], not in index order.
 			m_Dic_Players[_kvp.Key].GetComponent<Char_Info>().EquipCostumes(_kvp.Value[1], _kvp.Value[0], _kvp.Value[2]);
@@ -1112,8 +1110,7 @@ public class GamePlayManager : MonoBehaviour
 
 	public void SetDataSelf(bool _b)
 	{
-		Participant _self = GooglePlay.Google.GetSelf();
-		m_DataState[_self.ParticipantId] = _b;
+		m_DataState[GooglePlay.Google.GetSelf().ParticipantId] = _b;
 	}
 
 	private void SetStartTime(byte[] data)
@@ -1242,15 +1239,15 @@ public class GamePlayManager : MonoBehaviour
 	/// </summary>
 	private void ReceivePosition(string senderId, byte[] data)
 	{
-		float[] _ByteArrToFloatArr = GooglePlay.Google.ByteArrToFloatArr(data);
+		float[] _values = GooglePlay.Google.ByteArrToFloatArr(data);
 
 		Vector2 _recvPos = Vector2.zero;
 		Vector2 _recvVel = Vector2.zero;
 
-		_recvPos.x = _ByteArrToFloatArr[0];
-		_recvPos.y = _ByteArrToFloatArr[1];
-		_recvVel.x = _ByteArrToFloatArr[2];
-		_recvVel.y = _ByteArrToFloatArr[3];
+		_recvPos.x = _values[0];
+		_recvPos.y = _values[1];
+		_recvVel.x = _values[2];
+		_recvVel.y = _values[3];
 		
 		// Throws if senderId is not a participant known at start.
 		m_Dic_Players_script[senderId].SyncPosition(_recvPos, _recvVel);
@@ -1442,7 +1439,7 @@ public class GamePlayManager : MonoBehaviour
 			v3TargetPos.x = -1.162385f;
 
 			// Only ranks 0 and 1 count as a win, so with four players the top two win.
-			_win = _cnt < 2 ? true : false;
+			_win = _cnt < 2;
 
 			if(_s.Equals(m_MyId))
 			{
@@ -1624,7 +1621,7 @@ public class GamePlayManager : MonoBehaviour
 				m_Dic_Players_script[_kvp.Key].MultiGameOver();
 				m_Dic_Players[_kvp.Key].transform.parent = m_ResultObjectCamera;
 
-				_win = _kvp.Value < 2 ? true : false;
+				_win = _kvp.Value < 2;
 
 				if(_kvp.Key.Equals(m_MyId))
 				{
@@ -1738,7 +1735,7 @@ public class GamePlayManager : MonoBehaviour
 			}
 		}
 
-		// The music follows the local player's rank, not the last one laid out.
+		// The music follows the local player's rank: the top two win.
 		if(m_Dic_Rank[m_MyId] < 2)
 		{
 			GamePlay.Sound.PlaySound(SoundManager.SoundList.BGM_Ending, false);
@@ -1793,7 +1790,7 @@ public class GamePlayManager : MonoBehaviour
 
 		m_Dic_Players[_id].transform.parent = m_ResultObjectCamera;
 
-		_win = rank < 2 ? true : false;
+		_win = rank < 2;
 
 		// This path only handles remote players, so the entry is never marked as self.
 		_isSelf = false;
@@ -2009,8 +2006,7 @@ public class GamePlayManager : MonoBehaviour
 			return;
 		}
 
-		int _score = GooglePlay.Google.ByteArrToInt(data);
-		m_PlayersScore[senderId] = _score;
+		m_PlayersScore[senderId] = GooglePlay.Google.ByteArrToInt(data);
 	}
 	
 	/// <summary>
