@@ -114,23 +114,17 @@ public class Char_Info : MonoBehaviour {
 		if(body != -1)
 		{
 			// The second index picks the slot: 0 body, 1 head, 2 accessory.
-			ItemEquipInfo tmpBodyInfo = GameData.itemEquipInfo[body][0];
-			
-			EquipItemGame(tmpBodyInfo);
+			EquipItemGame(GameData.itemEquipInfo[body][0]);
 		}
 
 		if(head != -1)
 		{
-			ItemEquipInfo tmpHeadInfo = GameData.itemEquipInfo[head][1];
-			
-			EquipItemGame(tmpHeadInfo);
+			EquipItemGame(GameData.itemEquipInfo[head][1]);
 		}
 
 		if(acce != -1)
 		{
-			ItemEquipInfo tmpAcceInfo = GameData.itemEquipInfo[acce][2];
-			
-			EquipItemGame(tmpAcceInfo);
+			EquipItemGame(GameData.itemEquipInfo[acce][2]);
 		}
 		
 	}

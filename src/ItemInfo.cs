@@ -48,7 +48,7 @@ public class ItemInfo : MonoBehaviour {
 	/// </summary>
 	public void InitItemInfo(ItemType type, int set, bool isRare)
 	{
-		if(set == 6)
+		if(set == (int)CostumeId.Gentleman)
 			Debug.Log("Init GentleMan");
 		
 		EquipRule(type, set, out depth, out isChild, out twoPiece);
@@ -147,32 +147,32 @@ public class ItemInfo : MonoBehaviour {
 		{
 			depth = 6;
 			
-			if(set == 9 || set == 11)
+			if(set == (int)CostumeId.Cat || set == (int)CostumeId.Devil)
 				twoPiece = true;
-			else if(set == 0)
+			else if(set == (int)CostumeId.Indian)
 				depth = 9;
 		}
 		else if(type == ItemType.Accessory)
 		{
 			depth = 7;
 			
-			if(set == 1 || set == 7)
+			if(set == (int)CostumeId.Bear || set == (int)CostumeId.CheerLeader)
 			{
 				depth = 10;
 				twoPiece = true;
 				isChild = true;
 			}
-			else if(set == 12)
+			else if(set == (int)CostumeId.Pirate)
 			{
 				isChild = true;
 				depth = 11;
 			}
-			else if(set == 0 || set == 3 || set == 8 || set == 11 || set == 100)
+			else if(set == (int)CostumeId.Indian || set == (int)CostumeId.BaseBall || set == (int)CostumeId.Witch || set == (int)CostumeId.Devil || set == (int)CostumeId.Elvis)
 			{
 				depth = 9;
 				isChild = true;
 			}
-			else if(set == 2 || set == 101)
+			else if(set == (int)CostumeId.Police || set == (int)CostumeId.Knight)
 			{
 				isChild = true;
 			}

@@ -3,7 +3,7 @@ using UnityEngine;
 public enum ItemType
 {
 	/// <summary>
-	/// Values are distinct bits, so types can be combined and tested by mask.
+	/// Values are powers of two, so the shop's column j holds type 2^j.
 	/// </summary>
 	Body		= 1,
 	Head		= 2,

@@ -25,7 +25,7 @@ public class JackpotManager : MonoBehaviour
     public GameObject freePlay;
     public GameObject rubyPlay;
 
-    UILabel subTitlesprite;
+    UILabel subTitleLabel;
     
     public GameObject go_highlight;
     GameObject[] m_particle_FireWork;
@@ -69,7 +69,7 @@ public class JackpotManager : MonoBehaviour
 
     bool isSuccess = false;
 
-    bool m_bButtonClick;
+    bool m_bSuccessBlink;
 
     float frameTime = 0.002f;
 
@@ -137,9 +137,9 @@ public class JackpotManager : MonoBehaviour
         }
        
 
-        // subtitle and subTitlesprite share one GameObject: the text is set through subtitle and
+        // subtitle and subTitleLabel share one GameObject: the text is set through subtitle and
         // blinked through this label's alpha.
-        subTitlesprite = subtitle.gameObject.GetComponent<UILabel>();
+        subTitleLabel = subtitle.gameObject.GetComponent<UILabel>();
     }
 
     void OnDestroy()
@@ -195,7 +195,7 @@ public class JackpotManager : MonoBehaviour
             this.m_light_up[i] = null;
             this.m_light_down[i] = null;
         }
-        subTitlesprite = null;
+        subTitleLabel = null;
     }
 
     void Start()
@@ -212,26 +212,26 @@ public class JackpotManager : MonoBehaviour
         }
         this.subtitle.SetText(Strings.Jackpot_SubTitle);
         // Pool slots 0 to 3 are the first four rew_normal entries; slots 4 to 6 are one per type;
-        // slot 7 and beyond come from the rare loop.
+        // slot 7 and up are rare items, or the last rew_normal entry once every rare piece is owned.
         for (int i = 0; i < 4; i++)
             validItems.Add(rew_normal[i]);
 
         for (int i = 0; i < 3; i++)
         {
-            bool flag = true;
+            bool allOwned = true;
             for (int j = 0; j < GameData.ItemCount_Normal; j++)
             {
                 // Type index maps 0 to 1, 1 to 2 and 2 to 4 in ItemType; the same mapping is
                 // repeated wherever an item state is read or written.
-                if (GameData.GetItemState(j, (ItemType)(i == 2 ? 4 : i + 1)) == 0)
+                if (GameData.GetItemState(j, (ItemType)(i == 2 ? 4 : i + 1)) == ItemStatus.NotBuy)
                 {
-                    flag = false;
+                    allOwned = false;
                     break;
                 }
             }
             // With every item of this type owned, a currency prize fills the slot; its pair is
             // {-1, prize}, so validItemsIndex stays row for row with pool slots 4 and up.
-            if (flag)
+            if (allOwned)
             {
                 validItems.Add(rew_normal[i]);
                 validItemsIndex.Add(new int[] { -1, i });
@@ -243,7 +243,7 @@ public class JackpotManager : MonoBehaviour
                 while (true)
                 {
                     int rand = UnityEngine.Random.Range(0, GameData.ItemCount_Normal);
-                    if (GameData.GetItemState(rand, (ItemType)(i == 2 ? 4 : i + 1)) == 0)
+                    if (GameData.GetItemState(rand, (ItemType)(i == 2 ? 4 : i + 1)) == ItemStatus.NotBuy)
                     {
                         validItems.Add(StringData.ItemName.Nor_Item[rand, i]);
                         validItemsIndex.Add(new int[] { rand, i });
@@ -260,7 +260,7 @@ public class JackpotManager : MonoBehaviour
             // Rare items are sets 100 and 101, matching the ran_set + 100 lookup below.
             for (int j = 100; j < 102; j++)
             {
-                if (GameData.GetItemState(j, (ItemType)(i == 2 ? 4 : i + 1)) == 0)
+                if (GameData.GetItemState(j, (ItemType)(i == 2 ? 4 : i + 1)) == ItemStatus.NotBuy)
                 {
                     isCompleted = false;
                     break;
@@ -282,7 +282,7 @@ public class JackpotManager : MonoBehaviour
         {
             int ran_set = UnityEngine.Random.Range(0, 2);
             int ran_type = UnityEngine.Random.Range(0, 3);
-            if (GameData.GetItemState(ran_set + 100, (ItemType)(ran_type == 2 ? 4 : ran_type + 1)) == 0)
+            if (GameData.GetItemState(ran_set + 100, (ItemType)(ran_type == 2 ? 4 : ran_type + 1)) == ItemStatus.NotBuy)
             {
                 validItems.Add(StringData.ItemName.Rare_Items[ran_set, ran_type]);
                 validItemsIndex.Add(new int[] { ran_set + 100, ran_type });
@@ -469,12 +469,12 @@ public class JackpotManager : MonoBehaviour
 
     /// <summary>
     /// Stops leftover fireworks, blinking and subtitle text from the last spin, spins reels 0.8 s
-    /// apart, then pays if the top row of all three reels matches.
+    /// apart, then pays if the first sprite of all three reels matches.
     /// </summary>
     IEnumerator StartRullet()
     {
 
-        m_bButtonClick = false;
+        m_bSuccessBlink = false;
         StopCoroutine("FireWork_Co");
         for (int i = 0; i < m_particle_FireWork.Length; ++i)
         {
@@ -490,13 +490,13 @@ public class JackpotManager : MonoBehaviour
         }
         
         StopCoroutine("BlinkSprite");
-        subTitlesprite.alpha = 1f;
+        subTitleLabel.alpha = 1f;
         subtitle.SetText(Strings.Jackpot_SubTitle);
 
         this.UpdateUI();
 
-        // Each reel loses this much speed per physics step, starting from 50, so stop time follows
-        // the fixed time step.
+        // Each reel loses this much speed per physics step, starting from 50; scaled by the step,
+        // so a reel takes about five seconds to stop whatever the step.
         this.deaccValue = 10f * Time.fixedDeltaTime;
 
         StartCoroutine("BlinkLight");
@@ -511,15 +511,15 @@ public class JackpotManager : MonoBehaviour
 
         yield return new WaitForSeconds(1f);
         StopCoroutine("BlinkSprite");
-        subTitlesprite.alpha = 1f;
+        subTitleLabel.alpha = 1f;
 
         this.UpdateUI();
         this.SlotBtn.spriteName = "Lever_Up";
         this.SlotBtn.collider.enabled = true;
         SlotBtn.transform.localPosition = Vector3.up * 24;
 
-        // Payout reads the top row (index 0), where Roll_Slot_3 places strip index 6 when the reel
-        // stops.
+        // Payout reads each reel's first sprite (index 0), which holds strip index 6 when
+        // Roll_Slot_3 stops the reel.
         if (this.slot1[0].spriteName.Equals(this.slot2[0].spriteName) && this.slot2[0].spriteName.Equals(this.slot3[0].spriteName))
         {
             go_highlight.SetActive(true);
@@ -587,7 +587,7 @@ public class JackpotManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Success blinks until m_bButtonClick goes false in the next StartRullet; Fail stops the
+    /// Success blinks until m_bSuccessBlink goes false in the next StartRullet; Fail stops the
     /// lights, blinks for about 3 seconds and restores the subtitle.
     /// </summary>
     IEnumerator BlinkSprite(ResultState _state)
@@ -601,8 +601,8 @@ public class JackpotManager : MonoBehaviour
         {
             // Setting this true here is what keeps the loop going; StartRullet clears it to end an
             // old blink.
-            m_bButtonClick = true;
-            while (m_bButtonClick)
+            m_bSuccessBlink = true;
+            while (m_bSuccessBlink)
             {
                 deltaTime = Time.deltaTime;
                 alpha += deltaTime * speed * sign;
@@ -616,7 +616,7 @@ public class JackpotManager : MonoBehaviour
                     alpha = 0f;
                     sign *= -1;
                 }
-                subTitlesprite.alpha = alpha;
+                subTitleLabel.alpha = alpha;
                 yield return null;
             }
         }
@@ -643,13 +643,13 @@ public class JackpotManager : MonoBehaviour
                     alpha = 0f;
                     sign *= -1;
                 }
-                this.subTitlesprite.alpha = alpha;
+                this.subTitleLabel.alpha = alpha;
                 yield return null;
             }
           
             subtitle.SetText(Strings.Jackpot_SubTitle);
         }
-        this.subTitlesprite.alpha = 1f;
+        this.subTitleLabel.alpha = 1f;
     }
 
     /// <summary>
@@ -681,9 +681,9 @@ public class JackpotManager : MonoBehaviour
             yield return null;
         }
     }
-    void PlayRollingSound()
+    void PlayStopRollSound()
     {
-        // Plays Shop_StopRoll despite the name; it is the sound near the end of the slowdown.
+        // The sound near the end of the slowdown.
         GamePlay.Sound.PlaySound(SoundManager.SoundList.Shop_StopRoll, false, 1f);
     }
     void StopRollingSound()
@@ -737,7 +737,7 @@ public class JackpotManager : MonoBehaviour
                 else if (speed < 10 && !isReadyEnd)
                 {
                     isReadyEnd = true;
-                    PlayRollingSound();
+                    PlayStopRollSound();
                 }
             }
         }
@@ -779,7 +779,7 @@ public class JackpotManager : MonoBehaviour
                 else if (speed < 10 && !isReadyEnd)
                 {
                     isReadyEnd = true;
-                    PlayRollingSound();
+                    PlayStopRollSound();
                 }
             }
         }
@@ -861,7 +861,7 @@ public class JackpotManager : MonoBehaviour
                 else if (speed < 10 && !isReadyEnd)
                 {
                     isReadyEnd = true;
-                    PlayRollingSound();
+                    PlayStopRollSound();
                     // Reel 3 stops the looping roll sound started in Roll_Slot_1.
                     StopRollingSound();
                 }

@@ -137,7 +137,7 @@ public class ShopManager : MonoBehaviour
 		// 노말
 		for (int j = 0; j < 3; j++)
 		{
-			for (int i = 0; i < 13; i++)
+			for (int i = 0; i < GameData.ItemCount_Normal; i++)
 			{
 				GameObject g = Instantiate(item) as GameObject;
 				g.transform.parent = ScrollParent;
