@@ -26,7 +26,7 @@ public class BlinkEyes : MonoBehaviour {
 	
 	private System.Collections.IEnumerator BlinkEye_1 () {
 		while (true) {
-			// Each eye waits a random 0 to 1 second before its first blink, so the eyes do not
+			// Each eye waits a random 0 to 1 second before each blink, so the eyes do not
 			// blink together.
 			yield return new WaitForSeconds (UnityEngine.Random.value);
 			

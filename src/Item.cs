@@ -26,8 +26,8 @@ public class Item : MonoBehaviour {
 					InvokeRepeating("CheckPos", 0.0f, 1.0f);
 				}
 			}
-			// The flag is set after scheduling, so turning an item off here never cancels
-			// CheckPos; only the eat and off-screen paths call CancelInvoke.
+			// Turning an item off here does not cancel CheckPos; only the eat and off-screen paths
+			// call CancelInvoke.
 			m_bActive = value;
 		}
 	}
@@ -101,7 +101,7 @@ public class Item : MonoBehaviour {
 			// change nothing here.
 			if (_MyPlayer.isSelf)
 			{
-				if (_MyPlayer.IsCanEatStart)
+				if (_MyPlayer.IsCanEatStar)
 				{
 					if (m_Kind == ItemManager.E_Kind.Star)
 					{
@@ -152,7 +152,7 @@ public class Item : MonoBehaviour {
 					}
 				}
 
-				// This is checked outside IsCanEatStart, so item boxes are collected even when
+				// This is checked outside IsCanEatStar, so item boxes are collected even when
 				// stars cannot be.
 				if (m_Kind == ItemManager.E_Kind.Item)
 				{

@@ -183,29 +183,30 @@ public class ItemManager : MonoBehaviour {
 	}
 
 	int iCallCnt = 0;
-	bool b = false;
+	bool bLimitReached = false;
 	void CreateSingleStar()
 	{
-		// Every third call starts a spawn, unless six stars are already live, in which case b
-		// stays true and the position stops moving forward.
+		// The third call starts a spawn and then every second one, unless six stars are already
+		// live, in which case bLimitReached stays true and the position stops moving forward.
 		if (iCallCnt >= 2)
 		{
 			if (m_iCreateCount >= m_iCreateLimitCount)
 			{
-				b = true;
+				bLimitReached = true;
 			}
 			else
 			{
-				b = false;
+				bLimitReached = false;
 				StartCoroutine("CreateSingleStart_Co");
 			}
 			
 			iCallCnt = 0;			
 		}		
 		
-		// Spawn x moves m_Star_DistanceGap per call, so with a gap of 6 the spawn points are 18
-		// apart in x. obstarcleIdx wraps at the length of the level data.
-		if (!b)
+		// Spawn x moves m_Star_DistanceGap per call, so with a gap of 6 the spawn points are 12
+		// apart in x (the first is 18 past the start). obstarcleIdx wraps at the length of the
+		// level data.
+		if (!bLimitReached)
 		{
 			m_CreatePos.x += m_Star_DistanceGap;
 			obstarcleIdx++;
@@ -216,19 +217,19 @@ public class ItemManager : MonoBehaviour {
 			}
 		}
 
-		// After more than 20 steps the level data switches once to the second set; b2 stops this
-		// from happening again until Reset.
-		if (obstarcleIdx > 20 && !b2)
+		// After more than 20 steps the level data switches once to the second set; bLevelData2
+		// stops this from happening again until Reset.
+		if (obstarcleIdx > 20 && !bLevelData2)
 		{
 			obstarcleIdx = 0;
-			b2 = true;
+			bLevelData2 = true;
 			obstarclePos_up = ObstarcleLevel.Instance.GetLevelData2_Up();
 			obstarclePos_down = ObstarcleLevel.Instance.GetLevelData2_Down();
 		}
 		iCallCnt++;
 	}
 
-	bool b2 = false;
+	bool bLevelData2 = false;
 	public void CreateTwenty()
 	{
 		obstarcleIdx = 0;
@@ -393,7 +394,7 @@ public class ItemManager : MonoBehaviour {
 		obstarclePos_up = ObstarcleLevel.Instance.GetLevelData_Up();
 		obstarclePos_down = ObstarcleLevel.Instance.GetLevelData_Down();
 		m_CreatePos = m_CameraRight.localPosition;
-		b2 = false;
+		bLevelData2 = false;
 		m_iCreateCount = 0;
 		m_iStarIndex = 0;
 		m_iItemIndex = 0;
@@ -411,14 +412,14 @@ public class ItemManager : MonoBehaviour {
 		}
 	}
 
-	public void SetObstarclePos_UP(float[] _v2Arr)
+	public void SetObstarclePos_UP(float[] _values)
 	{
-		obstarclePos_up = _v2Arr;
+		obstarclePos_up = _values;
 	}
 
-	public void SetObstarclePos_Down(float[] _v2Arr)
+	public void SetObstarclePos_Down(float[] _values)
 	{
-		obstarclePos_down = _v2Arr;
+		obstarclePos_down = _values;
 	}
 
 	E_KindOfItem m_CurrItem = E_KindOfItem.None;

@@ -77,8 +77,8 @@ public class MyPlayer : MonoBehaviour
 		
 		m_childAnimation = GetComponentInChildren<Animation>();
 		
-		Transform[] transfroms = GetComponentsInChildren<Transform>();
-		foreach(Transform child in transfroms)
+		Transform[] transforms = GetComponentsInChildren<Transform>();
+		foreach(Transform child in transforms)
 		{
 			if(child.name.Equals("character"))
 				m_child_char = child.gameObject;
@@ -100,9 +100,9 @@ public class MyPlayer : MonoBehaviour
 		m_FeverChild_x = m_Fever_Particle.transform.localPosition.x;
 		m_FeverChild_size = m_Fever_Particle.startSize;
 		
-		for(int i=0;i<transfroms.Length;i++)
-			transfroms[i] = null;
-		transfroms = null;
+		for(int i=0;i<transforms.Length;i++)
+			transforms[i] = null;
+		transforms = null;
 		
 		m_child_char.SetActive(true);
 		m_child_Arrow.SetActive(false);
@@ -118,8 +118,8 @@ public class MyPlayer : MonoBehaviour
 		}
 		m_child_FeverChar.SetActive(false);
 		
-		transfroms = Camera.main.GetComponentsInChildren<Transform>();
-		foreach(Transform _child in transfroms)
+		transforms = Camera.main.GetComponentsInChildren<Transform>();
+		foreach(Transform _child in transforms)
 		{
 			if(_child.name.Equals("Left"))
 			{
@@ -133,9 +133,9 @@ public class MyPlayer : MonoBehaviour
 			}
 		}
 		
-		for(int i=0;i<transfroms.Length;i++)
-			transfroms[i] = null;
-		transfroms = null;
+		for(int i=0;i<transforms.Length;i++)
+			transforms[i] = null;
+		transforms = null;
 
 		// Five jump effects are pooled so that quick taps reuse idle instances instead of
 		// instantiating new ones.
@@ -220,8 +220,8 @@ public class MyPlayer : MonoBehaviour
 		DestroyImmediate(m_BumpAnimation);
 		m_BumpAnimation = null;
 		
-		// Pooled effects, like the ghost and bump effects above, are created outside this
-		// object's hierarchy, so they are destroyed by hand here.
+		// The pooled jump effects, like the ghost and bump effects above, are created outside
+		// this object's hierarchy, so they are destroyed by hand here.
 		for(int i=0;i<m_JumpAnimation.Length;i++)
 		{
 			DestroyImmediate(m_JumpAnimation[i]);
@@ -288,7 +288,7 @@ public class MyPlayer : MonoBehaviour
 								
 								tmpV2 = lhs.pos; tmpV2.x = x; lhs.pos = tmpV2;
 								tmpV2 = rhs.pos; tmpV2.x = x; rhs.pos = tmpV2;
-								m_Rigidbody2d.position = Vector3.Lerp(lhs.pos ,rhs.pos, (float)t);
+								m_Rigidbody2d.position = Vector3.Lerp(lhs.pos ,rhs.pos, t);
 							}
 							else if(m_isOutRight)
 							{
@@ -298,7 +298,7 @@ public class MyPlayer : MonoBehaviour
 								x = m_mainCameraTransform.localPosition.x + m_Right.localPosition.x - 7f;
 								tmpV2 = lhs.pos; tmpV2.x = x; lhs.pos = tmpV2;
 								tmpV2 = rhs.pos; tmpV2.x = x; rhs.pos = tmpV2;
-								m_Rigidbody2d.position = Vector3.Lerp(lhs.pos ,rhs.pos, (float)t);	
+								m_Rigidbody2d.position = Vector3.Lerp(lhs.pos ,rhs.pos, t);	
 							}
 							else
 							{
@@ -307,7 +307,7 @@ public class MyPlayer : MonoBehaviour
 								// Eases from the current position toward the interpolated one over
 								// the interval between the last two packets; syncTime / syncDelay
 								// passes 1 once that interval has elapsed.
-								m_Rigidbody2d.position = Vector3.Lerp(m_Rigidbody2d.position ,Vector3.Lerp(lhs.pos ,rhs.pos, (float)t), syncTime / syncDelay);
+								m_Rigidbody2d.position = Vector3.Lerp(m_Rigidbody2d.position ,Vector3.Lerp(lhs.pos ,rhs.pos, t), syncTime / syncDelay);
 								// Velocity is estimated from two buffered states; equal timestamps
 								// in them would divide by zero.
 								m_Rigidbody2d.velocity = (rhs.pos - m_BufferedState[itmp].pos) / (float)(rhs.timestamp - m_BufferedState[itmp].timestamp);
@@ -357,8 +357,8 @@ public class MyPlayer : MonoBehaviour
 	{
 		if(m_isSelf)
 		{
-			// A tap clears m_bCollAfter, so FloorColl runs CollisionAfter again on a later landing
-			// rather than SecondCollisionAfter.
+			// A tap clears m_bCollAfter, so a later landing counts as a new fall (CollisionAfter in
+			// a match, game over in single play) rather than running SecondCollisionAfter.
 			if(m_bCollAfter)
 			{
 				m_bCollAfter = false;
@@ -369,7 +369,7 @@ public class MyPlayer : MonoBehaviour
 			   GamePlay.GameManager.CurGameState != GameState.MultiPlay_Item)
 			{
 				m_JumpCount++;
-				// Started by name so the check can run after the frame ends; each milestone fires
+				// Run as a coroutine so the check happens after the frame ends; each milestone fires
 				// only when the count equals it exactly.
 				StartCoroutine("CheckJumpAchivement");
 			}
@@ -648,8 +648,8 @@ public class MyPlayer : MonoBehaviour
 
 				Sound.PlaySound(SoundManager.SoundList.Game_Disappear, false, 1f);
 				
-				// Fever is stopped on the manager's coroutine as well as locally, so the timer
-				// cannot restore fever after the fall.
+				// Fever is stopped on the manager's coroutine as well as locally, so its timer does
+				// not later run the fever-end calls on this player.
 				if(m_isFeverPlay)
 				{
 					GamePlayManager.Instance.StopCoroutine("MultiBlackMagic");
@@ -804,8 +804,7 @@ public class MyPlayer : MonoBehaviour
 		// Seconds since the previous packet; on the first packet this is measured from time zero.
 		syncDelay = Time.time - lastSynchronizationTime;
 		lastSynchronizationTime = Time.time;
-		Vector2 tempPosition = Vector2.zero;
-		tempPosition = _pos;
+		Vector2 tempPosition = _pos;
 		
 		// Shifts every state one slot older; whatever was in the last slot is dropped, so the
 		// buffer keeps the 10 newest packets.
@@ -1015,10 +1014,10 @@ public class MyPlayer : MonoBehaviour
 		{
 			if(m_isFeverPlay)
 			{
-				if(isInCamera && !bState)
+				if(isInCamera && !m_bFeverShown)
 				{
-					bState = true;
-					bState2 = false;
+					m_bFeverShown = true;
+					m_bFeverHidden = false;
 					m_child_FeverChar.SetActive(true);
 					m_child_char.SetActive(false);
 					
@@ -1026,10 +1025,10 @@ public class MyPlayer : MonoBehaviour
 					m_Fever_Tail_Particle.Play();
 					m_Fever_Particle.Play();
 				}
-				else if(!isInCamera && !bState2)
+				else if(!isInCamera && !m_bFeverHidden)
 				{
-					bState = false;
-					bState2 = true;
+					m_bFeverShown = false;
+					m_bFeverHidden = true;
 					m_child_FeverChar.SetActive(false);
 					m_child_char.SetActive(false);
 					
@@ -1099,8 +1098,8 @@ public class MyPlayer : MonoBehaviour
 		}
 	}
 	
-	private bool bState;
-	private bool bState2;
+	private bool m_bFeverShown;
+	private bool m_bFeverHidden;
 	
 	//피버모드
 	private IEnumerator ChangeFeverCharacter()
@@ -1183,8 +1182,8 @@ public class MyPlayer : MonoBehaviour
 		
 		m_isFeverPlay = false;
 		
-		bState = false;
-		bState2 = false;
+		m_bFeverShown = false;
+		m_bFeverHidden = false;
 		m_height = originHeight;
 		m_Rigidbody2d.gravityScale = originGravity;
 		
@@ -1314,8 +1313,8 @@ public class MyPlayer : MonoBehaviour
 			yield return 0;
 		}
 		
-		bState = false;
-		bState2 = false;
+		m_bFeverShown = false;
+		m_bFeverHidden = false;
 		
 		if(m_isInCamera)
 		{
@@ -1445,7 +1444,7 @@ public class MyPlayer : MonoBehaviour
 		}
 	}
 	
-	public bool IsCanEatStart
+	public bool IsCanEatStar
 	{
 		get
 		{

@@ -61,11 +61,8 @@ public class Obstarcle : MonoBehaviour
 		IEnumerator Moving()
 		{
 
-				Vector3 tmp = Vector3.zero;
-				Vector3 origin = m_transform.localPosition;
-
-				tmp = origin;
-				int bSwitch = 1;
+				Vector3 tmp = m_transform.localPosition;
+				int direction = 1;
 
 				// Bobs within 0.4 of the starting local y at 1 unit per second. A frame can
 				// overshoot the bound slightly before the direction flips.
@@ -77,17 +74,17 @@ public class Obstarcle : MonoBehaviour
 				{
 						yield return 0;
 
-						tmp.y += Time.deltaTime * speed * bSwitch;
+						tmp.y += Time.deltaTime * speed * direction;
 
 						m_transform.localPosition = tmp;
 
 						if( tmp.y < min )
 						{
-								bSwitch = 1;
+								direction = 1;
 						}
 						else if( tmp.y > max )
 						{
-								bSwitch = -1;
+								direction = -1;
 						}
 
 				}
@@ -150,53 +147,53 @@ public class Obstarcle : MonoBehaviour
 
 
 		/// <summary>
-		/// _num 0 to 8 chooses one of nine sprites; any other value leaves animName null.
+		/// _num 0 to 8 chooses one of nine sprites; any other value leaves spriteName null.
 		/// </summary>
 		public void SetPumpkinSprite( int _num )
 		{
-				string animName = null;
+				string spriteName = null;
 				switch (_num) {
 				case 0:
 
-					animName = "1_1";
+					spriteName = "1_1";
 					break;
 				case 1:
 
-					animName = "2_1";
+					spriteName = "2_1";
 					break;
 				case 2:
 
-					animName = "3_1";
+					spriteName = "3_1";
 					break;
 				case 3:
 
-					animName = "1_2";
+					spriteName = "1_2";
 					break;
 				case 4:
 
-					animName = "2_2";
+					spriteName = "2_2";
 					break;
 				case 5:
 
-					animName = "3_2";
+					spriteName = "3_2";
 					break;
 				case 6:
 
-					animName = "1_3";
+					spriteName = "1_3";
 					break;
 				case 7:
 
-					animName = "2_3";
+					spriteName = "2_3";
 					break;
 				case 8:
 
-					animName = "3_3";
+					spriteName = "3_3";
 					break;
 				}
 				
-				m_sprite.SetSprite(animName);
+				m_sprite.SetSprite(spriteName);
 				
-				animName = null;
+				spriteName = null;
 		}
 
 
