@@ -65,14 +65,14 @@ public abstract class BackgroundManager : MonoBehaviour
 			_go[i] = Instantiate(_pf, _pf.transform.localPosition, Quaternion.identity) as GameObject;
 			_go[i].transform.parent = m_Camera;
 			pos = _pf.transform.localPosition;
-			pos.x += (float)_go[i].collider2D.bounds.size.x * i;
+			pos.x += _go[i].collider2D.bounds.size.x * i;
 			_go[i].transform.localPosition = pos;
 			_script[i] = _go[i].GetComponent<Background>();
 			_script[i].SetLeftPoint(m_left);
 			_script[i].SetMyActive(true);
 			_trans[i] = _go[i].transform;
 		}
-		_size = (float)_go[0].collider2D.bounds.size.x;
+		_size = _go[0].collider2D.bounds.size.x;
 	}
 
 	protected void Init_2(out GameObject[] _go, out Transform[] _trans, GameObject[] _pf, out Background[] _script)
@@ -105,14 +105,14 @@ public abstract class BackgroundManager : MonoBehaviour
 			_go[i] = Instantiate(_pf, _pf.transform.localPosition, Quaternion.identity) as GameObject;
 			_go[i].transform.parent = Camera.main.transform;
 			pos = _pf.transform.localPosition;
-			pos.x += (float)_go[i].collider2D.bounds.size.x * i;
+			pos.x += _go[i].collider2D.bounds.size.x * i;
 			_go[i].transform.localPosition = pos;
 			_script[i] = _go[i].GetComponent<Background>();
 			_script[i].SetLeftPoint(m_MainLeft);
 			_script[i].SetMyActive(true);
 			_trans[i] = _go[i].transform;
 		}
-		_size = (float)_go[0].collider2D.bounds.size.x;
+		_size = _go[0].collider2D.bounds.size.x;
 	}
 	
 		

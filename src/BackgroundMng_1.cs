@@ -172,7 +172,7 @@ public class BackgroundMng_1 : BackgroundManager
 
 	/// <summary>
 	/// Lays segments end to end from the prefab's position. Example: with a size of 4, segment 2
-	/// starts at origin.x + 8, minus one frame's floor movement.
+	/// starts at origin.x + 8; deltaTime is never set, so the floor-speed term takes nothing off.
 	/// </summary>
 	protected override void ResetOriginPos (int _cnt, Transform[] _trans, Background[] _script, Vector3 _originPos, float _size)
 	{
@@ -188,7 +188,7 @@ public class BackgroundMng_1 : BackgroundManager
 	public override void BlackMagicStart()
 	{
 		// Changes the stored floor speed, which the running floor coroutine reads from its next
-		// frame on, as do later ResetOriginPos calls.
+		// frame on.
 		m_speed_Backs_floor = GamePlayData.FeverSpeed;
 	}
 	

@@ -317,7 +317,8 @@ public class BackgroundMng_2 : BackgroundManager
 
 	/// <summary>
 	/// Lays floor segments end to end from the origin. Example: with a size of 4, segment 3 goes at
-	/// origin.x + 12, minus one frame's floor movement. Each one is also made active again.
+	/// origin.x + 12; deltaTime is never set, so the floor-speed term takes nothing off. Each one is
+	/// also made active again.
 	/// </summary>
 	protected override void ResetOriginPos (int _cnt, Transform[] _trans, Background[] _script, Vector3 _originPos, float _size)
 	{

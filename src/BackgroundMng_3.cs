@@ -272,7 +272,8 @@ public class BackgroundMng_3 : BackgroundManager
 	
 	/// <summary>
 	/// Places floor segments side by side from the origin. Example: with a size of 5, segment 2
-	/// sits at origin.x + 10, less one frame's floor step. Each is marked active again.
+	/// sits at origin.x + 10; deltaTime is never set, so the floor-speed term takes nothing off. Each
+	/// is marked active again.
 	/// </summary>
 	protected override void ResetOriginPos (int _cnt, Transform[] _trans, Background[] _script, Vector3 _originPos, float _size)
 	{

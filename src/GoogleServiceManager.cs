@@ -17,9 +17,9 @@ public class GoogleServiceManager : MonoBehaviour, RealTimeMultiplayerListener
 	private const string LEADERBOARD_ID = "LEADERBOARD_HISCORE";
 
 	// 대기실 메시지
-	private const byte MSG_READY = 95;
-	private const byte MSG_GAME_TYPE = 96;
-	private const byte MSG_ASK_COSTUMES = 97;
+	public const byte MSG_READY = 95;
+	public const byte MSG_GAME_TYPE = 96;
+	public const byte MSG_ASK_COSTUMES = 97;
 	private const byte MSG_COSTUMES = 98;
 
 	void Awake()

@@ -5,7 +5,7 @@ using UnityEngine;
 public class InvitePopup : MonoBehaviour
 {
 	[HideInInspector]
-	public string userId;
+	public string invitationId;
 	[HideInInspector]
 	public string userName;
 	public Animation OpenUIAni;
@@ -57,12 +57,11 @@ public class InvitePopup : MonoBehaviour
 		
 		// The inviter's name is placed at the front of the localized text, so that text must begin
 		// with the part that follows the name.
-		var message = msgString.text.Insert(0, invitation.Inviter.DisplayName);
-		msgString.text = message;
+		msgString.text = msgString.text.Insert(0, invitation.Inviter.DisplayName);
 		
 		msgString.pivot = UIWidget.Pivot.Left;
 		
-		userId = invitation.InvitationId;
+		invitationId = invitation.InvitationId;
 		userName = invitation.Inviter.DisplayName;
 		
 		OpenUIAni.Play();
@@ -71,12 +70,12 @@ public class InvitePopup : MonoBehaviour
 	
 	public void AcceptInvite()
 	{
-		GooglePlay.Google.AcceptInvitation (userId);
+		GooglePlay.Google.AcceptInvitation (invitationId);
 	}
 	
 	private void OnDestroy()
 	{
-		userId = null;
+		invitationId = null;
 		userName = null;
 		OpenUIAni = null;
 		msgString = null;

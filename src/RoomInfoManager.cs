@@ -86,28 +86,28 @@ public class RoomInfoManager : MonoBehaviour {
 
 	IEnumerator Check()
 	{
-		bool flag = false;
+		bool waitingForCostumes = false;
 		yield return new WaitForSeconds(0.1f);
 		foreach (KeyValuePair<string,bool> keyValue in equipState)
 		{
 			if(!keyValue.Value)
 			{
-				GooglePlay.Google.SendMessage(true, keyValue.Key, (byte)97, true);
-				flag = true;
+				GooglePlay.Google.SendMessage(true, keyValue.Key, GoogleServiceManager.MSG_ASK_COSTUMES, true);
+				waitingForCostumes = true;
 			}
 		}
 
-		if(flag)
+		if(waitingForCostumes)
 		{
 			StartCoroutine("Check");
 			yield break;
 		}
 		// 게임 타입 설정
 		SetGameType(GamePlay.GameManager.isItemPlay);
-		GooglePlay.Google.SendMessageToAll(true, (byte)96, GamePlay.GameManager.isItemPlay);
+		GooglePlay.Google.SendMessageToAll(true, GoogleServiceManager.MSG_GAME_TYPE, GamePlay.GameManager.isItemPlay);
 
 		// 초기화 메시지
-		GooglePlay.Google.SendMessageToAll(true, (byte)95, true);
+		GooglePlay.Google.SendMessageToAll(true, GoogleServiceManager.MSG_READY, true);
 
 		foreach (GameObject obj in indicators)
 		{

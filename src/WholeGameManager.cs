@@ -86,7 +86,7 @@ public class WholeGameManager : MonoBehaviour {
         }
 
         //멀티/싱글 종료시 구글 서버 메시지 데이터 안 씻겨 내려감 문제 해결용
-        Screen.sleepTimeout = (int)SleepTimeout.NeverSleep;
+        Screen.sleepTimeout = SleepTimeout.NeverSleep;
 
         // Keeping this object across scenes keeps the state stack alive through every scene
         // change.
@@ -224,7 +224,7 @@ public class WholeGameManager : MonoBehaviour {
         CurGameState = gameState.Peek();
 
         GamePlay.SceneManager.StopAllCoroutines();
-        Application.LoadLevel("02_MainMenu");
+        Application.LoadLevel(StringData.Scene.MainMenu);
     }
 
     /// <summary>
