@@ -32,7 +32,6 @@ public static class GameData
 
 	public static ItemStatus GetItemState(int set, ItemType type)
 	{
-		bool isRare = set >= 100;
-		return UserData.GetItemState(isRare ? set - 100 : set, type == ItemType.Accessory ? 2 : (int)type - 1, isRare).status;
+		return UserData.GetItemState(set, type == ItemType.Accessory ? 2 : (int)type - 1, set >= 100).status;
 	}
 }

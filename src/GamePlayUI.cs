@@ -264,11 +264,11 @@ public class GamePlayUI : MonoBehaviour
 		m_Pennent.transform.position = _pos;
 		m_Pennent.gameObject.SetActive(true);
 
-		bool _bFlag = true;
+		bool _firstSprite = true;
 		while (true)
 		{
-			m_Pennent.SetSprite(_bFlag ? "pennant_1" : "pennant_2");
-			_bFlag = !_bFlag;
+			m_Pennent.SetSprite(_firstSprite ? "pennant_1" : "pennant_2");
+			_firstSprite = !_firstSprite;
 			yield return new WaitForSeconds(0.1f);
 		}
 	}

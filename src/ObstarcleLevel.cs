@@ -166,10 +166,10 @@ public class ObstarcleLevel : MonoBehaviour
 		return _values;
 	}
 
-	public void ReSendObstarcleInfo(string senderId, byte[] data)
+	public void ReSendObstarcleInfo(string requesterId, byte[] data)
 	{
 		ReceiveData _part = (ReceiveData)GooglePlay.Google.ByteArrToInt(data);
-		GooglePlay.Google.SendMessage(true, senderId, (byte)GamePlayManager.DataMessageType.e_Level, Pack(_part));
+		GooglePlay.Google.SendMessage(true, requesterId, (byte)GamePlayManager.DataMessageType.e_Level, Pack(_part));
 	}
 
 	public void ReceiveBackground()

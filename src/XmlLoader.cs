@@ -87,7 +87,8 @@ public class XmlLoader : MonoBehaviour
 			(isRare ? rareItemPrice : itemPrice)[set][slot] = int.Parse(item.GetAttribute("price"));
 		}
 
-		// What ItemInfo.GetClone gives for each item, for dressing the other players of a match.
+		// What ItemInfo.GetClone gives for each item, to dress a character outside the shop: the
+		// saved costume at start and the other players of a match.
 		GameData.itemEquipInfo = NewTable<ItemEquipInfo>(GameData.ItemCount_Total);
 		for (int row = 0; row < GameData.ItemCount_Total; row++)
 		{

@@ -32,17 +32,17 @@ public static class Build
 		return label;
 	}
 
-	public static UISprite Sprite(string name, Transform parent, string spriteName = null, bool active = true)
+	public static UISprite Sprite(string name, Transform parent, string spriteName, bool active = true)
 	{
 		UISprite sprite = Add<UISprite>(name, parent, active);
-		sprite.spriteName = spriteName ?? name;
+		sprite.spriteName = spriteName;
 		return sprite;
 	}
 
-	public static tk2dSprite Tk(string name, Transform parent, string spriteName = null, bool active = true)
+	public static tk2dSprite Tk(string name, Transform parent, string spriteName, bool active = true)
 	{
 		tk2dSprite sprite = Add<tk2dSprite>(name, parent, active);
-		sprite.spriteName = spriteName ?? name;
+		sprite.spriteName = spriteName;
 		return sprite;
 	}
 
@@ -54,7 +54,7 @@ public static class Build
 		return sprite.gameObject;
 	}
 
-	public static Animation Anim(GameObject go, string clip = "default", float length = 1f)
+	public static Animation Anim(GameObject go, string clip, float length = 1f)
 	{
 		Animation anim = go.GetComponent<Animation>() ?? go.AddComponent<Animation>();
 		anim.clip = clip;

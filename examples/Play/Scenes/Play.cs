@@ -85,7 +85,7 @@ public static partial class Scenes
 		items.m_Item_icon = Tk("ItemIcon", itemHud, "item_icon");
 		items.m_Item_icon.gameObject.AddComponent<BoxCollider>();
 
-		// Each pumpkin reaches 4.5 up or down from its edge of the gap.
+		// Each pumpkin's box is 9 high; ObstarcleManager puts its centre 4.5 past its edge of the gap.
 		ObstarcleManager obstarcles = Add<ObstarcleManager>("ObstarcleManager");
 		obstarcles.m_pf_Obstarcle = Prefab("Obstarcle", go =>
 		{

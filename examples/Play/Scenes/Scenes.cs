@@ -48,7 +48,7 @@ public static partial class Scenes
 		return c;
 	}
 
-	/// <summary>The one UIToggle of a screen: its sound switch.</summary>
+	/// <summary>A screen's sound switch, the only UIToggle when its manager wakes and finds it.</summary>
 	static UIToggle SoundToggle(Transform parent)
 	{
 		return Build.Add<UIToggle>("SoundToggle", parent);
